@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "FakeEnum", menuName = "Utility/FakeEnum")]
+public class FakeEnum : ScriptableObject
+{
+    public string[] types;
+}

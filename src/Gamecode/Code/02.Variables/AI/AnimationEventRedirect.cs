@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AnimationEventRedirect : MonoBehaviour
+{
+    public AnimationEventHandler Redirect;
+
+    private void Footstep()
+    {
+        Redirect.Footstep();
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace AI
+{
+    public abstract class BooleanStatement : ScriptableObject
+    {
+        public abstract bool Initialize(Agent agent);
+
+        public abstract bool Check();
+    }
+}

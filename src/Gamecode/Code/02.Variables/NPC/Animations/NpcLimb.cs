@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class NpcLimb : MonoBehaviour
+{
+    public Transform Root;
+}

@@ -1,0 +1,11 @@
+public class Lift : EncounterOutcome
+{
+	public Lift ()
+	{
+		myOutcome = OutcomeType.Lift;
+	}
+
+	public void ApplyOutcome ()
+    {
+    }
+}
