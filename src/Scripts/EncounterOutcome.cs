@@ -14,7 +14,8 @@ public class EncounterOutcome
 		EinherjerWin,
 		KeyCharacterLose,
 		KeyCharacterWin,
-		InstantNewLevel
+		InstantNewLevel,
+		NPCBeaten
 	}
 
 	public OutcomeType					myOutcome;

@@ -86,7 +86,7 @@ public class LocalizationController : Singleton<LocalizationController>
         keyHandler = keyHandlers[languageIndex];
 
         IsLoadingLanguage = false;
-        EventController.TriggerEvent(GameEvent.LanguageUpdated);
+        EventController.TriggerEvent(GameEvent.LanguageUpdated, null);
     }
 
 
@@ -337,7 +337,8 @@ public class LocalizationController : Singleton<LocalizationController>
         SadnessReaction,
         EncounterFeedback,
         Tutorial,
-        None
+        None,
+        Dialogue
     }
 
 }

@@ -109,13 +109,13 @@ public class PlayerController : Singleton<PlayerController>
 			CheckIfShouldRemoveObject(hotspots[i]);
 		}
 
-		foreach (NPC npc in player.CurrentArea.CurrentNPCs) {
+		foreach (IInteractable npc in player.CurrentArea.CurrentNPCs) {
 			CheckIfShouldAddObject(npc);
 			CheckIfShouldRemoveObject(npc);
 		}
 
 		for (int i = 0; i < Singleton<LevelController>.Instance.CurrentLevel.Areas.Count; i++) {
-			foreach (NPC npc in Game.Instance.CurrentLevel.Areas[i].CurrentNPCs) {
+			foreach (IInteractable npc in Game.Instance.CurrentLevel.Areas[i].CurrentNPCs) {
 				CheckIfShouldRemoveObject(npc);
 			}
 		}

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 public class NPCController : MonoBehaviour
 {

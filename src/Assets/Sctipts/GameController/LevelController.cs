@@ -64,7 +64,7 @@ public class LevelController : Singleton<LevelController> {
 
             motel.ConnectSplineToArea(i - 1, CurrentLevel.Areas[i]);
 
-            if (newArea.Type == Area.RoomType.Room) {
+            if (newArea.Type == AreaType.Room) {
                 CurrentLevel.AddRoom(newArea);
                 roomCount++;
             }
@@ -76,7 +76,7 @@ public class LevelController : Singleton<LevelController> {
         state_args.currentRavenCurve = ravenAppearenceCurve;
 
         PlayerController.Instance.Initialize (state_args);
-        AI.Pathfinder.Instance.Initialize (state_args);
+        Pathfinder.Instance.Initialize (state_args);
 
 		SM = new SerializationManager ();
 		SM.SaveGame ();

@@ -7,6 +7,13 @@ using UnityEngine;
 /// </summary>
 class UndercoverCharacter : ProceduralNPC, IInteractable
 {
+    public UndercoverCharacter(NPCType npcType, Personality.PersonalityType personality, Area room, Area myRoom, BezierSpline spline, int npcLevel,
+        int experienceGain, bool escapable_Encounters, bool disableNPCAfterEncounterLoss, bool einherjerSpawnOnEncounterLoss)
+        : base(npcType, personality, room, myRoom, spline, npcLevel, new System.Collections.Generic.List<EncounterOutcome.OutcomeType>(),
+            experienceGain, escapable_Encounters, disableNPCAfterEncounterLoss, einherjerSpawnOnEncounterLoss)
+    {
+    }
+
     public override bool ActiveInteract()
     {
         bool result = false;

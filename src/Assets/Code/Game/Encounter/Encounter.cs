@@ -1,12 +1,8 @@
-using JSONObjects;
 using LitJson;
-using Ninjas.Echoes_to_Einherjar.Audio;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using FMODUnity;
-using Ninjas.Echoes_to_Einherjar.UI;
 
 /// <summary>
 /// Encounter class

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 
 public class EventController {
 	private static readonly bool DEBUG = false;

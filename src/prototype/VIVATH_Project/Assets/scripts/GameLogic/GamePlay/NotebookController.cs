@@ -141,7 +141,7 @@ public class NotebookController : Singleton<NotebookController>
                 Debug.LogError("NotebookController::UpdateNPCPanels -- There is no NPC controller with id: " + npcID);
                 return;
             }
-            if (npc_controller.Npc.MyType != NpcType.Standard)
+            if (npc_controller.Npc.MyType != NPCType.Procedural)
                 return;
             current_npc_clues = Player.Instance.MyClueBook.GetDiscoveredCluesForNPC(npc_controller.Npc);
             panel = InitializeNPCPanel(npc_controller);

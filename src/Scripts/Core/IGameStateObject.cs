@@ -1,0 +1,5 @@
+// An object Game updates each frame while registered
+public interface IGameStateObject
+{
+	void StateUpdate(float deltaTime);
+}

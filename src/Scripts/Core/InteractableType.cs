@@ -1,0 +1,9 @@
+// What an IInteractable is
+public enum InteractableType
+{
+	Hotspot,
+	Eavesdrop,
+	NPC,
+	Bridge,
+	Car
+}

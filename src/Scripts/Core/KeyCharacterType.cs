@@ -1,0 +1,13 @@
+// The key characters, each with its dialogue (LocalizationController.GetKeyCharacterConversation)
+public enum KeyCharacterType
+{
+	None,
+	Gunther,
+	Helen,
+	Fenrir,
+	GuntherEnd,
+	HelenEnd,
+	FenrirEnd,
+	Car,
+	Einhjerjer
+}

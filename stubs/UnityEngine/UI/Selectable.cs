@@ -1,0 +1,77 @@
+// Stand-in for Unity's UI Selectable, Button and Slider (not Unity's code): interactable, onClick with persistent calls, slider value.
+using System;
+
+namespace UnityEngine.UI
+{
+	public class Selectable : MonoBehaviour
+	{
+		public bool interactable = true;
+		public Graphic targetGraphic;
+
+		public Image image
+		{
+			get => targetGraphic != null ? targetGraphic as Image : GetComponent<Image>();
+			set => targetGraphic = value;
+		}
+
+		// Unity's rule: active and enabled, interactable, and no CanvasGroup above forbids interaction or raycasts.
+		public bool IsInteractable()
+		{
+			if (!interactable || !enabled || !gameObject.activeInHierarchy)
+				return false;
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				CanvasGroup group = t.GetComponent<CanvasGroup>();
+				if (group == null || !group.enabled)
+					continue;
+				if (!group.interactable || !group.blocksRaycasts)
+					return false;
+				if (group.ignoreParentGroups)
+					break;
+			}
+			return true;
+		}
+	}
+
+	public class Button : Selectable
+	{
+		[Serializable]
+		public class ButtonClickedEvent : UIEvent { }
+
+		public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+		// Host side: a player's click; invokes onClick only when the button can be clicked, and says whether it did.
+		public bool Click()
+		{
+			if (!IsInteractable())
+				return false;
+			onClick.Invoke();
+			return true;
+		}
+	}
+
+	public class Slider : Selectable
+	{
+		[Serializable]
+		public class SliderEvent : UIEvent { }
+
+		public float minValue = 0f;
+		public float maxValue = 1f;
+		[SerializeField] float m_Value;
+		public SliderEvent onValueChanged = new SliderEvent();
+
+		// Clamped to [minValue, maxValue]; a change invokes onValueChanged.
+		public float value
+		{
+			get => m_Value;
+			set
+			{
+				float v = Mathf.Clamp(value, minValue, maxValue);
+				if (v == m_Value)
+					return;
+				m_Value = v;
+				onValueChanged.Invoke();
+			}
+		}
+	}
+}

@@ -1,0 +1,63 @@
+// Stand-in for Unity's AnimationCurve and Keyframe (not Unity's code): keys with tangents, cubic Hermite evaluation, clamped ends.
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Keyframe
+	{
+		public float time;
+		public float value;
+		public float inTangent;
+		public float outTangent;
+
+		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
+
+		public Keyframe(float time, float value, float inTangent, float outTangent)
+		{
+			this.time = time;
+			this.value = value;
+			this.inTangent = inTangent;
+			this.outTangent = outTangent;
+		}
+	}
+
+	[Serializable]
+	public class AnimationCurve
+	{
+		// Sorted by time.
+		public Keyframe[] keys = new Keyframe[0];
+
+		public AnimationCurve() { }
+
+		public AnimationCurve(params Keyframe[] keys)
+		{
+			this.keys = (Keyframe[])(keys ?? new Keyframe[0]).Clone();
+			Array.Sort(this.keys, (p, q) => p.time.CompareTo(q.time));
+		}
+
+		public int length => keys == null ? 0 : keys.Length;
+
+		public float Evaluate(float time)
+		{
+			int n = length;
+			if (n == 0)
+				return 0f;
+			if (time <= keys[0].time)
+				return keys[0].value;
+			if (time >= keys[n - 1].time)
+				return keys[n - 1].value;
+			int i = 1;
+			while (keys[i].time < time)
+				i++;
+			Keyframe k0 = keys[i - 1], k1 = keys[i];
+			float dt = k1.time - k0.time;
+			// An infinite tangent makes the curve a step (it keeps the left key's value).
+			if (dt <= 0f || float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent))
+				return k0.value;
+			float s = (time - k0.time) / dt, s2 = s * s, s3 = s2 * s;
+			return (2f * s3 - 3f * s2 + 1f) * k0.value + (s3 - 2f * s2 + s) * dt * k0.outTangent
+				+ (-2f * s3 + 3f * s2) * k1.value + (s3 - s2) * dt * k1.inTangent;
+		}
+	}
+}

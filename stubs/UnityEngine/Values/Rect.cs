@@ -1,0 +1,25 @@
+// Stand-in for Unity's Rect (not Unity's code): position and size of a 2D rectangle.
+using System;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Rect
+	{
+		public float x;
+		public float y;
+		public float width;
+		public float height;
+
+		public Rect(float x, float y, float width, float height)
+		{
+			this.x = x;
+			this.y = y;
+			this.width = width;
+			this.height = height;
+		}
+
+		public float xMax => x + width;
+		public float yMax => y + height;
+	}
+}
