@@ -329,7 +329,7 @@ public class NPCController : MonoBehaviour
                 break;
             case NPCType.Undercover:
                 Npc = new UndercoverCharacter(type, personality, roomToSpawnIn, myRoom, spline, level,
-                    experienceGain, escapable_Encounters, disableNPCAfterEncounterLoss,
+                    successfulOutcomes, experienceGain, escapable_Encounters, disableNPCAfterEncounterLoss,
                     einherjerSpawnOnEncounterLoss);
                 myModel = Singleton<NpcGenerationController>.Instance.NpcGeneration(currentNpc.transform, out npcGender, NpcGenerationController.NpcModelType.Agent);
                 keyAnimator = myModel.GetComponent<Animator>();

@@ -87,7 +87,7 @@ public class NPC:IGameStateObject
         CurrentArea    = room;
         Spline         = CurrentArea.Spline;
         GenerateStats(personality);
-        if (!testingMode) 
+        if (!testingMode && myRoom != null) 
             myRoom.SetOwner(this);
 
         if (!testingMode)

@@ -8,8 +8,9 @@ using UnityEngine;
 class UndercoverCharacter : ProceduralNPC, IInteractable
 {
     public UndercoverCharacter(NPCType npcType, Personality.PersonalityType personality, Area room, Area myRoom, BezierSpline spline, int npcLevel,
-        int experienceGain, bool escapable_Encounters, bool disableNPCAfterEncounterLoss, bool einherjerSpawnOnEncounterLoss)
-        : base(npcType, personality, room, myRoom, spline, npcLevel, new System.Collections.Generic.List<EncounterOutcome.OutcomeType>(),
+        System.Collections.Generic.List<EncounterOutcome.OutcomeType> successfulOutcomes, int experienceGain, bool escapable_Encounters,
+        bool disableNPCAfterEncounterLoss, bool einherjerSpawnOnEncounterLoss)
+        : base(npcType, personality, room, myRoom, spline, npcLevel, successfulOutcomes,
             experienceGain, escapable_Encounters, disableNPCAfterEncounterLoss, einherjerSpawnOnEncounterLoss)
     {
     }

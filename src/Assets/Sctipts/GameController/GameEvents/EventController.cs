@@ -17,6 +17,7 @@ public class EventController {
 		eventPermanent = new bool[22];
 
 	    MakeEventPermanent (GameEvent.GameStateChanged);
+	    MakeEventPermanent (GameEvent.LanguageUpdated);
 
 		Reset ();
 	}	    

@@ -11,6 +11,11 @@ public class LocalizeImage : MonoBehaviour
         SetImage();
     }
 
+    private void OnDisable()
+    {
+        EventController.Unsubscribe(GameEvent.LanguageUpdated, new EventController.Event(OnLanguageUpdated));
+    }
+
     private void OnLanguageUpdated(GameEventArgs args)
     {
         SetImage();

@@ -20,6 +20,11 @@ public class LocalizeText : MonoBehaviour
 		SetText();
 	}
 
+	void OnDestroy()
+	{
+		EventController.Unsubscribe(GameEvent.LanguageUpdated, new EventController.Event(OnLanguageUpdated));
+	}
+
 	void OnLanguageUpdated(GameEventArgs args)
 	{
 		SetText();
