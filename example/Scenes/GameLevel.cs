@@ -1,7 +1,7 @@
 // The game level scene, built in code as its scene file would hold it: one level controller prefab per level (handed to
 // GameController.LevelContainers in level order), the motel and room prefabs they spawn, the NPC prefab, and the ravens.
-// Geometry: the motel's outer spline runs along x from 0 to 36 with a bezier point every 6 units; room i (1..4) sits at
-// (6i, 0, 4) with a 9-unit spline along x, bridged from the outer spline's point i (distance ~6i) to its start.
+// Geometry: the motel's outer spline runs along x from 0 to 36 with a bezier point every 6 units; room i (1..4) sits 4 units
+// behind the outer spline's point i (distance ~6i) with a 9-unit spline along x, bridged from that point to its start.
 using System.Collections.Generic;
 using AI;
 using UnityEngine;
@@ -75,6 +75,7 @@ namespace Example
 		static GameObject Motel(int level, bool last, Transform prefabs)
 		{
 			var motel = Add<Motel>("Motel " + (level + 1), prefabs);
+			motel.transform.position = new Vector3(0f, 0f, -20f * level); // apart, so Loke's last place in a level is in no trigger of the next
 			var outer = Area(motel.transform, "Outside", AreaType.Boards, Segment * OuterCurves, OuterCurves, "CameraOutside");
 			motel.OuterArea = outer;
 			motel.AreaSpawnPoints = new Transform[4];
