@@ -1,5 +1,5 @@
 // The host: boots the game as Unity would (assets, scenes in build order, the first scene, frames at 1/60 s) and
-// plays the player's hands (wait, click, move, sprint, tap) and eyes (screen, state). Used by Program and by the tests.
+// plays the player's hands (wait, click, slide, move, sprint, tap) and eyes (screen, state). Used by Program and by the tests.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -48,6 +48,8 @@ namespace Example
 		public static void Boot(string persistentDataPath = null)
 		{
 			Host.Reset();
+			AkSoundEngine.Reset();
+			AkSoundEngine.Names = SoundName;
 			new Settings().SetLanguage(StartLanguage);
 			AssetDatabase.Clear();
 			AssetDatabase.LoadFolder(Path.Combine(Repo, "src", "Assets", "Data"));
@@ -59,6 +61,15 @@ namespace Example
 			SceneManager.LoadScene(0);
 			Wait(0.1f);
 		}
+
+		// The sound engine's lines name what the game sets: SoundBank's members (ids are their values shifted by
+		// int.MinValue, as AudioManager.ToUint does) and its groups (ids are the FNV-1 hash of the lower-case name).
+		static readonly Dictionary<uint, string> SoundNames = typeof(SoundBank).GetNestedTypes()
+			.SelectMany(g => Enum.GetValues(g).Cast<object>().Select(v => ((uint)(Convert.ToInt32(v) - int.MinValue), v.ToString()))
+				.Prepend((g.Name.ToLowerInvariant().Aggregate(2166136261u, (h, c) => unchecked(h * 16777619) ^ (byte)c), g.Name)))
+			.GroupBy(p => p.Item1).ToDictionary(p => p.Key, p => p.First().Item2);
+
+		static string SoundName(uint id) => SoundNames.TryGetValue(id, out string name) ? name : null;
 
 		public static void Wait(float seconds)
 		{
@@ -96,6 +107,19 @@ namespace Example
 					return shown;
 			}
 			return null;
+		}
+
+		// Drags the first active, interactable slider named label to value (its onValueChanged calls run); says whether it did.
+		public static bool Slide(string label, float value)
+		{
+			foreach (var root in Host.Roots().ToArray())
+				foreach (var slider in root.GetComponentsInChildren<Slider>())
+					if (Same(slider.name, label) && slider.IsInteractable())
+					{
+						slider.value = value;
+						return true;
+					}
+			return false;
 		}
 
 		public static void Move(float value, float seconds)
@@ -182,6 +206,8 @@ namespace Example
 				case "move" when two: Move(numbers[0], numbers[1]); return null;
 				case "sprint" when two: Sprint(numbers[0], numbers[1]); return null;
 				case "tap": Tap(); return null;
+				case "slide" when numbers.Length > 1 && !float.IsNaN(numbers[^1]):
+					return Slide(rest.Substring(0, rest.LastIndexOf(' ')), numbers[^1]) ? null : "no slider to slide: " + rest;
 				case "screen": return Screen();
 				case "state": return State();
 				case "quit": return null;
