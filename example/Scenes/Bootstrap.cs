@@ -80,7 +80,7 @@ namespace Example
 			player.gameObject.AddComponent<CapsuleCollider>();
 			var footsteps = player.gameObject.AddComponent<AnimationEventHandler>();
 			footsteps.Type = AnimationEventHandler.CharacterType.Player;
-			var legs = Go("Legs", player.transform, typeof(Animator), typeof(AnimationEventRedirect));
+			var legs = Go("Legs", player.transform, typeof(Animator), typeof(AnimationEventRedirect), typeof(WalkClip));
 			legs.GetComponent<AnimationEventRedirect>().Redirect = footsteps;
 			player.Set("playerModel", legs);
 			player.playerAnimator = legs.GetComponent<Animator>();
@@ -279,14 +279,23 @@ namespace Example
 
 			var cluesTab = Button("Clues", background, notebook, "OnNPCCluePanelPressed", true, "clues");
 			var keysTab = Button("Key characters", background, notebook, "OnKeyCharactersPanelPressed", true, "keyCharacters");
-			foreach (var flavor in flavors)
+			foreach (var flavor in flavors) // the book opens on the key character page, so opening marks them too
+			{
 				keysTab.Also(flavor, "UpdateFlavorText");
+				open.Also(flavor, "UpdateFlavorText");
+			}
 			var statsTab = Button("Stats", background, notebook, "OnStatsPanelPressed", true, "stats").Also(stats, "UpdateStats");
 			foreach (var ability in abilities)
 				statsTab.Also(ability, "UpdateAttributes");
 			var menuTab = Button("Menu", background, notebook, "OnMenuPressed", true, "menu");
 
-			notebook.gameObject.AddComponent<NotebookPanelController>().Set("notebookGameObject", book.gameObject);
+			// The older clue book: a panel of its own, switched by its button.
+			var clueBook = notebook.gameObject.AddComponent<NotebookPanelController>();
+			var clueBookPage = Ui<RectTransform>("Clue book page", t).gameObject;
+			Label("Clue book title", clueBookPage.transform, "Cluebook");
+			clueBookPage.SetActive(false);
+			clueBook.Set("notebookGameObject", clueBookPage);
+			Button("Clue book", t, clueBook, "ClueBookPanelSwitch");
 			notebook.Set("notebookUISettings", Asset<NotebookUISettings>("NotebookUISettings"))
 				.Set("Active_offsetMin", new Vector2(-400f, -300f)).Set("Active_offsetMax", new Vector2(400f, 300f))
 				.Set("Disabled_offsetMin", new Vector2(-400f, -1300f)).Set("Disabled_offsetMax", new Vector2(400f, -700f)).Set("Disabled_zRotation", 15f)

@@ -52,7 +52,7 @@ namespace Example
 				Room(prefabs, "Room 2" + suffix, AreaType.Room, Npc(NPCType.Procedural, Kind.Beta, 50, "Lift", 0.9f, false, Outcome.Lift),
 					(1.5f, Clue.ClueTypes.Key), (3f, Clue.ClueTypes.Name)),
 				Room(prefabs, "Room 3" + suffix, AreaType.Room, Npc(NPCType.Key, Kind.Delta, 100, "KeyCharacter", 0.5f, false, Outcome.KeyCharacterWin, key)),
-				Room(prefabs, "Lounge" + suffix, AreaType.Windows, Npc(NPCType.Procedural, Kind.Omega, 30, "Guest", 0.5f, false, null, KeyCharacterType.None, "NPCBrain")),
+				Room(prefabs, "Lounge" + suffix, AreaType.Windows, Npc(NPCType.Procedural, Kind.Omega, 30, "Guest", 0.5f, true, null, KeyCharacterType.None, "NPCBrain", 3, false)),
 			};
 			controller.ProceduralNpcPrefab = npc;
 			controller.EinherjarSpawns = new[] { Spawn("EinherjarSpawn", npc), Spawn("EinherjarSpawn2", npc) };
@@ -60,6 +60,8 @@ namespace Example
 			controller.Set("ravenAppearenceCurve", Curve());
 			controller.isIntroLevel = level == 0;
 			controller.LevelUpScreenAtLevelEnd = level != 1;
+			if (level == 1) // winning Jormungandr sends Loke on to the next motel at once
+				controller.AreaPrefabs[2].GetComponent<AreaController>().SuccesfulOutcomes = new[] { Outcome.KeyCharacterWin, Outcome.InstantNewLevel };
 			controller.EnableNotebook = true;
 			return controller.gameObject;
 		}
@@ -131,18 +133,21 @@ namespace Example
 			public int Experience;
 			public string Text, Brain;
 			public float Place;
-			public bool SpawnsAgent;
+			public bool SpawnsAgent, ClosesOnLoss;
+			public int Level;
 			public Outcome[] Outcomes;
 			public KeyCharacterType Key;
 		}
 
 		static NpcSettings Npc(NPCType type, Kind personality, int experience, string text, float place, bool spawnsAgent,
-			Outcome? outcome = null, KeyCharacterType key = KeyCharacterType.None, string brain = null)
+			Outcome? outcome = null, KeyCharacterType key = KeyCharacterType.None, string brain = null,
+			int level = 1, bool? closesOnLoss = null)
 		{
 			return new NpcSettings
 			{
 				Type = type, Personality = personality, Experience = experience, Text = text, Place = place, SpawnsAgent = spawnsAgent,
 				Outcomes = outcome == null ? new Outcome[0] : new[] { outcome.Value }, Key = key, Brain = brain,
+				Level = level, ClosesOnLoss = closesOnLoss ?? spawnsAgent,
 			};
 		}
 
@@ -171,13 +176,13 @@ namespace Example
 			area.HotspotControllers = controllers;
 			area.NPC_Type = npc.Type;
 			area.NPC_Personality = npc.Personality;
-			area.NPC_Level = npc.Type == NPCType.Key ? 2 : 1;
+			area.NPC_Level = npc.Type == NPCType.Key ? 2 : npc.Level;
 			area.NPC_ExperienceGain = npc.Experience;
 			area.DefaultMood = StatusEffect.StatusType.Neutral;
 			area.startSplinePercentage = npc.Place;
 			area.SuccesfulOutcomes = npc.Outcomes;
 			area.EinherjerSpawnOnEncounterLoss = npc.SpawnsAgent;
-			area.DisableNPCAfterEncounterLoss = npc.SpawnsAgent;
+			area.DisableNPCAfterEncounterLoss = npc.ClosesOnLoss;
 			area.Escapable_Encounters = true;
 			area.KeyCharacter = npc.Key;
 			area.HasStartDialogue = area.HasEndDialogue = npc.Type == NPCType.Key;
@@ -219,6 +224,7 @@ namespace Example
 		{
 			var npc = Go("Procedural NPC", prefabs);
 			npc.AddComponent<AnimationEventHandler>().Type = AnimationEventHandler.CharacterType.NPC;
+			Add<SpeechBubbleController>("Speech bubble", npc.transform).transform.localPosition = new Vector3(0f, 2.2f, 0f);
 			var controller = npc.AddComponent<NPCController>();
 			controller.Set("photoCaptureCamera", Add<Camera>("Photo camera", prefabs)).Set("camDat", Asset<SnapShotCameraData>("SnapShotCameraData"));
 			return npc;
@@ -244,7 +250,7 @@ namespace Example
 			var agent = Model("Agent model", prefabs);
 			var effect = agent.AddComponent<AgentEffect>();
 			effect.Set("spawnEffect", Add<ParticleSystem>("Agent spawn effect", prefabs).gameObject)
-				.Set("despawnEffect", Add<ParticleSystem>("Agent despawn effect", prefabs).gameObject);
+				.Set("despawnEffect", Go("Agent despawn effect", prefabs, typeof(ParticleSystem), typeof(ParticleEnd)));
 			for (int i = 1; i <= 2; i++)
 			{
 				var mesh = Go("Mesh " + i, agent.transform);
@@ -257,7 +263,7 @@ namespace Example
 		// A character model: animator, the footstep redirect, a skinned body and a limb that knows its root.
 		static GameObject Model(string name, Transform prefabs)
 		{
-			var model = Go(name, prefabs, typeof(Animator), typeof(AnimationEventRedirect));
+			var model = Go(name, prefabs, typeof(Animator), typeof(AnimationEventRedirect), typeof(WalkClip));
 			Go("Body", model.transform, typeof(SkinnedMeshRenderer));
 			Add<NpcLimb>("Head", model.transform).Root = model.transform;
 			return model;

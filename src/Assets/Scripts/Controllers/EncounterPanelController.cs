@@ -227,7 +227,7 @@ public class EncounterPanelController : Singleton<EncounterPanelController>
         {
             EncounterFeedbackController.Instance.EncounterStarted(introText);
         }
-        if (encounteredNPC.MyType == NPCType.Normal)
+        if (encounteredNPC.MyType == NPCType.Procedural)
         {
             AudioEventHandler.Instance.SetTalkingNPC(KeyCharacterType.None, encounteredNPC.Agent.NpcController.npcGender);
         }
@@ -701,7 +701,7 @@ public class EncounterPanelController : Singleton<EncounterPanelController>
             {
                 TutorialController.Instance.OnLoseKeyEncounter();
             }
-            else if (tempNPC.MyType == NPCType.Normal)
+            else if (tempNPC.MyType == NPCType.Procedural)
             {
                 
                 if (tempNPC.EinherjerSpawnOnEncounterLoss)
@@ -754,6 +754,7 @@ public class EncounterPanelController : Singleton<EncounterPanelController>
     public void EscapeEncounter()
     {
         AudioEventHandler.Instance.EncounterEscaped(encounteredNPC.MyType);
+        new EncounterEscapeOutcome().ApplyOutcome();
         EndEncounterUI(false);
     }
 

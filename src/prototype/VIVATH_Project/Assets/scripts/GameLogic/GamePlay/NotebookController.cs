@@ -404,7 +404,7 @@ public class NotebookController : Singleton<NotebookController>
         OpenNpcCluesButton.transform.SetParent(BackgroundButtons.transform);
         OpenNpcCluesButton.interactable = true;
         OpenKeyCharactersButton.transform.SetParent(ForegroundButtons.transform);
-        OpenKeyCharactersButton.interactable = true;
+        OpenKeyCharactersButton.interactable = false;
         OpenMenuButton.transform.SetParent(BackgroundButtons.transform);
         OpenMenuButton.interactable = true;
         openStatsButton.transform.SetParent(BackgroundButtons.transform);
