@@ -148,7 +148,9 @@ public class UIController : Singleton<UIController>
 
 	public void WinGame()
 	{
-
+		Singleton<LevelUpController>.Instance.Initialize(GameController.CurrentGameState);
+		Singleton<LevelUpController>.Instance.InitializeStatModifiers(null);
+		OnGameWinUI(null);
 	}
 
 	void CheckForReferences()

@@ -49,6 +49,7 @@ public class GameOverPanelController : Singleton<GameOverPanelController>
         /// Pass the state_args back so that the Player, and PlayerStats can rebuild themselves
         EventController.TriggerEvent(GameEvent.LevelRestart, state_args);
 
+        GameController.CurrentGameState.newState = GameState.Menu;
         Singleton<GameController>.Instance.Continue();
     }  
 }

@@ -56,6 +56,7 @@ public class Car : IInteractable
 	{
 		interactionResult = "You got a lift to the next motel!";
 		if (ShowLevelUpScreenAtLift) {
+			Singleton<UIController>.Instance.WinGame();
 		} else {
 			EventController.TriggerEvent(GameEvent.LevelWin, null);
 		}
