@@ -612,6 +612,7 @@ public class Encounter
         
         if (TheNPC.Stats.CurrentAnger >= 100)
         {
+            TheNPC.Stats.SetStatusEffect(StatusEffect.StatusType.Anger);
             TheNPC.Stats.CurrentAnger = 0;
             TheNPC.Stats.CurrentFear = EffectChangeStats(TheNPC.Stats.CurrentFear);
             TheNPC.Stats.CurrentHapiness = EffectChangeStats(TheNPC.Stats.CurrentHapiness);
