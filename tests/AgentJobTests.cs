@@ -2,19 +2,18 @@
 // an encounter; beating it removes it, losing to it ends the game; losses, escapes and opened doors raise suspicion, and
 // the share of ravens shown follows the raven curve.
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Act = PlayerStats.ActionType;
+using Example;
 using static Example.Game;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
 	public class AgentJobTests
 	{
 		static SuspicionController Suspicion => SuspicionController.Instance;
-		static float Points => ((Suspicion)typeof(SuspicionController).GetField("suspicionData", BindingFlags.NonPublic | BindingFlags.Instance)
-			.GetValue(Suspicion)).currentSuspicionPoints;
+		static float Points => ((Suspicion)Suspicion.Get("suspicionData")).currentSuspicionPoints;
 
 		static void RavensFollowTheCurve(float points)
 		{
@@ -39,14 +38,14 @@ namespace Game.Tests
 		[Fact]
 		public void AnAgentHuntsLokeAndSuspicionShowsRavens()
 		{
-			Hands.StartFirstLevel();
+			World.Play(5f);
 			bool gameOver = false;
 			EventController.Subscribe(GameEvent.GameOver, a => gameOver = true);
 			Move(1f, 8f);
 			Hands.Press("Interact");
 			Wait(3f);
 			Move(-1f, 3.2f); // to the lounge's far end, to face the way out while talking
-			var omega = Hands.Npc("Lounge");
+			var omega = World.Npc("Lounge");
 			Hands.TalkTo(omega, 1f);
 			Wait(2.5f);
 			Tap(); // the first encounter's tutorial
@@ -61,8 +60,7 @@ namespace Game.Tests
 			var player = Player.Instance; // the agent appears 4 behind Loke (who faces the way out) and waits there
 			Assert.Equal(Mathf.Clamp(player.DistanceAlongSpline + (player.IsPlayerFlipped ? 4f : -4f), 0f, 9f), agent.DistanceAlongSpline, 2);
 			Assert.NotNull(agent.Agent.NpcController.GetComponentInChildren<AgentEffect>());
-			uint appear = unchecked((uint)((int)SoundBank.Event.Einherjer_appear - int.MinValue));
-			Assert.Contains(AkSoundEngine.PostedEvents, e => e.eventId == appear);
+			Assert.Contains(AkSoundEngine.PostedEvents, e => e.eventId == World.SoundId(SoundBank.Event.Einherjer_appear));
 
 			// Loke runs out of the lounge; the agent, done waiting, follows along the lounge, over the bridge and outside
 			Sprint(1f, 0.8f);

@@ -6,7 +6,7 @@ using AI;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
 	public class AgentRulesTests
 	{
@@ -85,8 +85,8 @@ namespace Game.Tests
 		[InlineData(false, 0f, false)]
 		public void ABooleanBranchChoosesByItsStatement(bool playerSpline, float offset, bool watches)
 		{
-			FirstLevel.Start();
-			var npc = FirstLevel.Npc("Lounge");
+			World.PlayWithNpcs();
+			var npc = World.Npc("Lounge");
 			Player.Instance.DistanceAlongSpline = 10f;
 			npc.Spline = playerSpline ? Player.Instance.CurrentSpline : npc.MyRoom.Spline;
 			npc.DistanceAlongSpline = 10f + offset;
@@ -128,8 +128,8 @@ namespace Game.Tests
 		[Fact]
 		public void GoingToThePlayerWalksAndCrossesABridge()
 		{
-			FirstLevel.Start();
-			var npc = FirstLevel.Npc("Room 1");
+			World.PlayWithNpcs();
+			var npc = World.Npc("Room 1");
 			var player = Player.Instance;
 			Assert.NotSame(player.CurrentSpline, npc.Spline);
 			var go = Object.Instantiate(AssetDatabase.Get<GoToPlayer>("AgentGoToPlayer"));
@@ -166,7 +166,7 @@ namespace Game.Tests
 		[InlineData(GameEvent.OpenDoor, true, 7f)]
 		public void SuspicionRisesAndRavensShow(GameEvent happening, bool overridden, float amount)
 		{
-			FirstLevel.Start();
+			World.PlayWithNpcs();
 			var controller = SuspicionController.Instance;
 			controller.ToggleToEnable = overridden;
 			(controller.LoseEncounterValue, controller.FleeingEncounterValue, controller.OpenDoorValue) = (30f, 15f, 7f);

@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Dict = LocalizationController.SelectDictionary;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
 	public class AssetDataTests
 	{

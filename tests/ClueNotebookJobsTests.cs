@@ -9,18 +9,16 @@ using Xunit;
 using Example;
 using G = Example.Game;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
 	public class ClueNotebookJobsTests
 	{
 		static NotebookController Book => NotebookController.Instance;
-		static uint Id(SoundBank.Event e) => unchecked((uint)((int)e + int.MinValue)); // as AudioManager posts it
 
 		// Enters Room 1 (its NPC placed) and walks deeper for the given seconds.
 		static void IntoRoom1(float seconds)
 		{
-			LevelWalkJobsTests.Play();
-			G.Wait(1.1f);
+			World.PlayWithNpcs();
 			G.Move(1f, 2f);
 			Assert.True(G.Click("Interact"));
 			G.Wait(3f);
@@ -41,8 +39,8 @@ namespace Game.Tests
 			Assert.True(G.Click("Interact")); // the desk: a name clue
 			Assert.Equal(new[] { "\"" + clues[0].GetClueDescription() + "\"" }, results);
 			var sounds = Wwise.PostedEvents.Skip(posted).Select(e => e.eventId).ToList();
-			Assert.Contains(Id(SoundBank.Event.SearchSucces), sounds);
-			Assert.Contains(Id(SoundBank.Event.TakeNote), sounds);
+			Assert.Contains(World.SoundId(SoundBank.Event.SearchSucces), sounds);
+			Assert.Contains(World.SoundId(SoundBank.Event.TakeNote), sounds);
 			G.Wait(0.1f);
 			Assert.False(G.Click("Interact")); // searched: nothing more to find there
 			Assert.Single(results);
@@ -107,6 +105,15 @@ namespace Game.Tests
 			Assert.True(G.Click("Notebook"));
 			G.Wait(0.5f);
 			Assert.Equal(1f, Time.timeScale);
+
+			var clueBook = Book.GetComponent<NotebookPanelController>(); // the older clue book switches its own panel
+			int posted = AkSoundEngine.PostedEvents.Count;
+			Assert.True(G.Click("Clue book"));
+			Assert.True(((GameObject)clueBook.Get("notebookGameObject")).activeSelf);
+			Assert.True(G.Click("Clue book"));
+			Assert.False(((GameObject)clueBook.Get("notebookGameObject")).activeSelf);
+			Assert.Equal(new uint[] { World.SoundId(SoundBank.Event.OpenNoteBook), World.SoundId(SoundBank.Event.CloseNoteBook) },
+				AkSoundEngine.PostedEvents.Skip(posted).Select(p => p.eventId));
 
 			Assert.True(G.Click("Interact")); // an encounter: the notebook is put away, then back for the battle
 			Assert.False(Book.gameObject.activeSelf);

@@ -4,36 +4,18 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
 	public class ClueRulesTests
 	{
-		// An NPC built as the game's NPCs are, without the parts that place it in a level.
-		class Npc : NPC
-		{
-			public Npc(NPCType type) : base(type, Personality.PersonalityType.Beta, new Area(), new Area(), 1, null, false, false, true)
-			{
-				Name = "Tester " + GetID();
-			}
-		}
-
-		// Boots to the main menu and enters the first game level (its LevelController names the key character).
-		static void InLevel()
-		{
-			World.Boot();
-			GameController.Instance.NextLevel();
-			Example.Game.Wait(0.3f);
-			Assert.False(LevelController.IsNull());
-		}
-
 		[Fact]
 		public void CluebookKeepsOneClueOfEachTypePerNpc()
 		{
-			InLevel();
+			World.InLevel();
 			var book = new Cluebook();
 			var updates = new List<int>();
 			EventController.Subscribe(GameEvent.UpdateNotebook, args => updates.Add(((NotebookUpdated_Args)args).NPC_ID));
-			Npc a = new Npc(NPCType.Procedural), b = new Npc(NPCType.Procedural);
+			TestNpc a = new TestNpc(NPCType.Procedural), b = new TestNpc(NPCType.Procedural);
 			var name = new NameClue(a);
 			book.AddClue(name);
 			book.AddClue(name);
@@ -50,7 +32,7 @@ namespace Game.Tests
 		[Fact]
 		public void CluebookKeepsKeyCluesPerKeyCharacter()
 		{
-			InLevel();
+			World.InLevel();
 			var level = LevelController.Instance;
 			var book = new Cluebook();
 			var pages = new List<KeyCharacterType>();
@@ -78,8 +60,8 @@ namespace Game.Tests
 		[InlineData(Clue.ClueTypes.None, NPCType.Procedural, false)]
 		public void HotspotMakesTheClueOfItsTypeOrNoneAndIsThenNotInteractable(Clue.ClueTypes type, NPCType owner, bool makes)
 		{
-			InLevel();
-			var npc = new Npc(owner);
+			World.InLevel();
+			var npc = new TestNpc(owner);
 			var hotspot = new Hotspot("drawer", 1f, Vector3.zero, InteractableType.Hotspot, type, true, true);
 			hotspot.SetClue(npc);
 

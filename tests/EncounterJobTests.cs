@@ -1,95 +1,24 @@
 // Job J8 (issue 15, with issue 9's action elements): an encounter with a procedural NPC, played from the start to an
-// escape, a win and a loss. Hands is shared by the key dialogue and agent job tests.
+// escape, a win and a loss.
 using System.Linq;
 using Xunit;
 using Act = PlayerStats.ActionType;
 using Dict = LocalizationController.SelectDictionary;
 using static Example.Game;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
-	static class Hands
-	{
-		// The game's Game class is hidden by this assembly's Game namespace.
-		public static dynamic TheGame => typeof(Encounter).Assembly.GetType("Game").GetProperty("Instance").GetValue(null);
-		public static Encounter Last => (Encounter)TheGame.CurrentEncounter;
-		public static Encounter Current => TheGame.EncounterIsInProgress ? Last : null;
-		public static bool Walking => TouchPanelController.Instance.gameObject.activeSelf && !EncounterPanelController.Instance.gameObject.activeSelf;
-
-		public static void StartFirstLevel()
-		{
-			World.Boot();
-			Wait(2f);
-			Press("Play");
-			Wait(3f);
-			Press("Intro");
-			Wait(5f);
-		}
-
-		public static float Bar(string name) => EncounterPanelController.Instance.GetComponentsInChildren<UnityEngine.UI.Image>(true).First(i => i.name == name).fillAmount;
-		public static NPC Npc(string area) => LevelController.Instance.CurrentLevel.NPCs.First(n => n.CurrentArea.AreaName == area);
-		public static string Loc(string key, Dict dictionary) => LocalizationController.Instance.GetDictionaryText(key, dictionary);
-		// Clicks the button, waiting up to 2 s for it to be there.
-		public static void Press(string label)
-		{
-			bool clicked = Click(label);
-			for (int i = 0; i < 8 && !clicked; i++, Wait(0.25f))
-				clicked = Click(label);
-			Assert.True(clicked, "no clickable button: " + label);
-		}
-
-		// Steps closer (move -1 deeper, or 1 back) until interacting starts an encounter.
-		public static void TalkTo(NPC npc, float way = -1f)
-		{
-			for (int step = 0; step < 20 && Current == null; step++)
-			{
-				if (!Click("Interact"))
-					Move(way, 0.3f);
-				Wait(0.5f);
-			}
-			Assert.Same(npc, Current?.TheNPC);
-		}
-
-		// One turn: the type's panel opens and shows its action, whose click is performed; returns what showed until the
-		// panels are back or the encounter is over.
-		public static string Turn(Act type)
-		{
-			Press(Loc(type.ToString().ToLowerInvariant(), Dict.Action));
-			Wait(1f);
-			var action = Player.Instance.MyPlayerStats.EncounterActions.First(a => a.ActionType == type);
-			foreach (string line in Last.GetEncounterActionText(action).Prepend(action.getDisplayname()))
-				Assert.Contains(line, Screen());
-			foreach (var other in new[] { Act.Befriend, Act.Intimidate, Act.Reason, Act.Trick }.Where(t => t != type))
-				Assert.DoesNotContain(Loc(other.ToString().ToLowerInvariant(), Dict.Action), Screen()); // folded
-			Press(action.getDisplayname());
-			string seen = "";
-			for (int i = 0; i < 60 && (i < 4 || EncounterPanelController.Instance.dialogueInProgress); i++, Wait(0.25f))
-				seen += Screen();
-			Wait(0.5f);
-			return seen + Screen();
-		}
-
-		// Waits up to seconds for the text to show.
-		public static bool Shows(string text, float seconds = 6f)
-		{
-			for (float t = 0f; t < seconds; t += 0.25f, Wait(0.25f))
-				if (Screen().Contains(text))
-					return true;
-			return false;
-		}
-	}
-
 	public class EncounterJobTests
 	{
 		[Fact]
 		public void AnEncounterEndsInAnEscapeAWinAndALoss()
 		{
-			Hands.StartFirstLevel();
+			World.Play(5f);
 			Move(1f, 2f);
 			Hands.Press("Interact");
 			Wait(3f);
 			Move(-1f, 2.5f);
-			var alpha = Hands.Npc("Room 1");
+			var alpha = World.Npc("Room 1");
 			Hands.TalkTo(alpha);
 			Wait(2.5f);
 			Tap(); // the first encounter's tutorial
@@ -131,7 +60,7 @@ namespace Game.Tests
 			Hands.Press("Interact");
 			Wait(3f);
 			Move(-1f, 1f);
-			var omega = Hands.Npc("Lounge");
+			var omega = World.Npc("Lounge");
 			int npcs = LevelController.Instance.CurrentLevel.NPCs.Count;
 			Hands.TalkTo(omega);
 			Wait(1f);

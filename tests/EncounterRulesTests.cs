@@ -8,40 +8,8 @@ using Act = PlayerStats.ActionType;
 using Mood = StatusEffect.StatusType;
 using Outcome = EncounterOutcome.OutcomeType;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
-	// The first game level as a player starts it (Play, then the intro text), with its NPCs placed. Shared by the rule tests
-	// of encounters, key dialogues and agents.
-	static class FirstLevel
-	{
-		// The game's Game class is hidden behind this assembly's Game namespace, so it is reached by reflection.
-		static readonly System.Type GameType = typeof(Encounter).Assembly.GetType("Game");
-		static object TheGame => GameType.GetProperty("Instance").GetValue(null);
-
-		public static void Start()
-		{
-			World.Boot();
-			Assert.True(Example.Game.Click("Play"));
-			Example.Game.Wait(1f);
-			Assert.True(Example.Game.Click("Intro"));
-			for (int frame = 0; frame < 600 && Npcs.Count < 4; frame++)
-				Host.Step();
-			Assert.Equal(4, Npcs.Count);
-		}
-
-		public static List<NPC> Npcs => LevelController.IsNull() || LevelController.Instance.CurrentLevel == null
-			? new List<NPC>() : LevelController.Instance.CurrentLevel.NPCs;
-
-		public static NPC Npc(string area) => Npcs.First(n => n.CurrentArea.AreaName == area);
-
-		// Talks to the NPC as its interaction does (Game.CreateEncounter) and returns the encounter.
-		public static Encounter Talk(NPC npc)
-		{
-			GameType.GetMethod("CreateEncounter").Invoke(TheGame, new object[] { npc });
-			return (Encounter)GameType.GetProperty("CurrentEncounter").GetValue(TheGame);
-		}
-	}
-
 	public class EncounterRulesTests
 	{
 		static readonly Dictionary<Mood, string> Points = new Dictionary<Mood, string>
@@ -58,9 +26,9 @@ namespace Game.Tests
 		// An encounter with the NPC of the area, out of reach of a win or loss, and the player's action of the type.
 		static (Encounter, NPC, EncounterAction) Meet(string area, Act type)
 		{
-			FirstLevel.Start();
-			var npc = FirstLevel.Npc(area);
-			var e = FirstLevel.Talk(npc);
+			World.PlayWithNpcs();
+			var npc = World.Npc(area);
+			var e = World.Talk(npc);
 			e.RequiredTrust = e.RequiredPatience = 100000;
 			return (e, npc, Stats.EncounterActions.First(a => a.ActionType == type));
 		}
@@ -84,7 +52,7 @@ namespace Game.Tests
 		// Hits (no defence) until the encounter is won, then ends it as the encounter panel does.
 		static void Win(NPC npc)
 		{
-			var e = FirstLevel.Talk(npc);
+			var e = World.Talk(npc);
 			Defences(npc, 0);
 			for (int turn = 0; turn < 20 && !e.normalBattleEnded; turn++)
 				e.PerformEncounterAction(Stats.EncounterActions[0]);
@@ -251,28 +219,28 @@ namespace Game.Tests
 		[InlineData("Room 2", false)]
 		public void ALossSpawnsAnAgentAndClosesTheNpcAsSet(string area, bool spawnsAgentAndCloses)
 		{
-			FirstLevel.Start();
-			var npc = FirstLevel.Npc(area);
-			var e = FirstLevel.Talk(npc);
+			World.PlayWithNpcs();
+			var npc = World.Npc(area);
+			var e = World.Talk(npc);
 			Lose(e);
 			Assert.Equal(new[] { Outcome.Loss }, e.Outcomes);
 			Assert.Equal(spawnsAgentAndCloses, npc.HasBeenInteractedWith);
-			Assert.Equal(4 + (spawnsAgentAndCloses ? 1 : 0), FirstLevel.Npcs.Count);
+			Assert.Equal(4 + (spawnsAgentAndCloses ? 1 : 0), World.Npcs.Count);
 		}
 
 		// The agent spawned by a loss is undercover: losing to it is an Einherjar loss, and it spawns no further agent.
 		[Fact]
 		public void LosingToAnUndercoverAgentIsAnEinherjarLoss()
 		{
-			FirstLevel.Start();
-			Lose(FirstLevel.Talk(FirstLevel.Npc("Room 1")));
-			var agent = FirstLevel.Npcs.Last();
+			World.PlayWithNpcs();
+			Lose(World.Talk(World.Npc("Room 1")));
+			var agent = World.Npcs.Last();
 			Assert.Equal(NPCType.Undercover, agent.MyType);
 
-			var e = FirstLevel.Talk(agent);
+			var e = World.Talk(agent);
 			Lose(e);
 			Assert.Equal(new[] { Outcome.EinherjerLose }, e.Outcomes);
-			Assert.Equal(5, FirstLevel.Npcs.Count);
+			Assert.Equal(5, World.Npcs.Count);
 		}
 
 		// Each win adds the NPC's experience; at 100 XP per level the player levels up and gets the next ability of the
@@ -280,9 +248,9 @@ namespace Game.Tests
 		[Fact]
 		public void ExperienceLevelsUpAndUnlocksAbilitiesInOrder()
 		{
-			FirstLevel.Start();
+			World.PlayWithNpcs();
 			var order = AssetDatabase.Get<AbilityUnlockOrder>("AbilityUnlockOrder");
-			NPC lift = FirstLevel.Npc("Room 2"), lounge = FirstLevel.Npc("Lounge");
+			NPC lift = World.Npc("Room 2"), lounge = World.Npc("Lounge");
 			Assert.Equal((50, 30), (lift.ExperienceGain, lounge.ExperienceGain));
 			Assert.Equal(order.Options.Take(order.NumberInitial), Stats.EncounterActions.Select(a => a.EncounterOpt));
 			int xp = 0, level = 1;

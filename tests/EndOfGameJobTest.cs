@@ -7,23 +7,17 @@ using UnityEngine.UI;
 using Xunit;
 using static Example.Game;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
 	public class EndOfGameJobTest
 	{
-		static uint Id(int soundBankValue) => unchecked((uint)(soundBankValue - int.MinValue));
-		static bool Posted(SoundBank.Event e) => AkSoundEngine.PostedEvents.Any(p => p.eventId == Id((int)e));
-		static float Caught => AkSoundEngine.RTPCValues[Id((int)SoundBank.GameParameter.Caught)];
+		static bool Posted(SoundBank.Event e) => AkSoundEngine.PostedEvents.Any(p => p.eventId == World.SoundId(e));
+		static float Caught => AkSoundEngine.RTPCValues[World.SoundId(SoundBank.GameParameter.Caught)];
 
 		[Fact]
 		public void TheEndTriggerShowsTheEndTitleThenTheMenuRollsTheEndCredits()
 		{
-			World.Boot();
-			Wait(2f);
-			Assert.True(Click("Play"));
-			Wait(3f);
-			Assert.True(Click("Intro"));
-			Wait(5f);
+			World.Play(5f);
 			for (int level = 1; level <= 2; level++)
 			{
 				Assert.True(Click("Next level (debug)"));
@@ -46,7 +40,7 @@ namespace Game.Tests
 			Wait(4f);
 			Assert.True(title.gameObject.activeSelf);
 			Assert.InRange(title.color.a, 0.1f, 0.5f);
-			Assert.Contains(LocalizationController.Instance.GetDictionaryText("endTitle", LocalizationController.SelectDictionary.Menu), Screen());
+			Assert.Contains(Hands.Loc("endTitle", LocalizationController.SelectDictionary.Menu), Screen());
 			Wait(8f);
 			Assert.True(GameController.Instance.GameOverCredits);
 			var fade = ((Image)FadeEffectController.Instance.Get("FadeImage")).color;

@@ -9,7 +9,7 @@ using Act = PlayerStats.ActionType;
 using Outcome = EncounterOutcome.OutcomeType;
 using static Example.Game;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
 	public class KeyDialogueJobTests
 	{
@@ -47,12 +47,12 @@ namespace Game.Tests
 		[Fact]
 		public void AKeyCharacterTalksFightsAndIsWon()
 		{
-			Hands.StartFirstLevel();
+			World.Play(5f);
 			Move(1f, 6f);
 			Hands.Press("Interact");
 			Wait(3f);
 			Move(-1f, 1f);
-			var fenrir = (KeyCharacter)Hands.Npc("Room 3");
+			var fenrir = (KeyCharacter)World.Npc("Room 3");
 			Assert.Equal(LevelController.Instance.CurrentKeyCharacter, fenrir.Type);
 			Hands.TalkTo(fenrir);
 			Wait(1f);

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 using Outcome = EncounterOutcome.OutcomeType;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
 	public class KeyDialogueRulesTests
 	{
@@ -11,11 +11,11 @@ namespace Game.Tests
 		// is met with its start dialogue; returns the encounter and the first node.
 		static (Encounter, KeyEncounterData) MeetHel()
 		{
-			FirstLevel.Start();
-			var key = (KeyCharacter)FirstLevel.Npc("Room 3");
+			World.PlayWithNpcs();
+			var key = (KeyCharacter)World.Npc("Room 3");
 			Assert.True(key.HasStartKey);
 			key.Type = KeyCharacterType.Helen;
-			var e = FirstLevel.Talk(key);
+			var e = World.Talk(key);
 			Assert.True(e.KeyNode.IsFirstNode);
 			return (e, e.KeyNode);
 		}

@@ -8,34 +8,24 @@ using Example;
 using static Example.Game;
 using Dict = LocalizationController.SelectDictionary;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
 	public class LevelEndJobsTests
 	{
 		static bool Walking => TouchPanelController.Instance.gameObject.activeSelf;
 
-		static void StartFirstLevel()
-		{
-			World.Boot();
-			Wait(2f);
-			Assert.True(Click("Play"));
-			Wait(3f);
-			Assert.True(Click("Intro"));
-			Wait(5f);
-		}
-
-		static void Press(string label) => Assert.True(Click(label), "no clickable button: " + label + "\n" + Screen());
+		static void Press(string label) => Hands.Press(label, 0);
 
 		[Fact]
 		public void TheLiftEndsTheLevelThroughTheLevelUpScreenOrTheFadeAndTheInBetweenScene()
 		{
-			StartFirstLevel();
+			World.Play(5f);
 			Move(1f, 4f); // to Room 2, whose Beta gives a lift when won
 			Press("Interact");
 			Wait(3f);
 			Move(-1f, 2.5f);
 			Press("Interact");
-			string befriend = LocalizationController.Instance.GetDictionaryText("befriend", Dict.Action);
+			string befriend = Hands.Loc("befriend", Dict.Action);
 			string action = Player.Instance.MyPlayerStats.EncounterActions.First(a => a.ActionType == PlayerStats.ActionType.Befriend).getDisplayname();
 			for (int i = 0; i < 200 && !(Player.Instance.MyPlayerStats.ExperiencePoints > 0 && Walking); i++)
 			{
@@ -109,7 +99,7 @@ namespace Game.Tests
 		[Fact]
 		public void GameOverFadesInThePanelWhoseButtonsRestartFromTheSaveOrGoToTheMenu()
 		{
-			StartFirstLevel();
+			World.Play(5f);
 			Move(1f, 2f);
 			Assert.True(TutorialController.Instance.MovementTutorialComplete);
 			var stats = GameController.CurrentGameState.playerStats;
@@ -125,7 +115,7 @@ namespace Game.Tests
 			Assert.False(Click("Continue")); // not while it fades in
 			Wait(1f);
 			Assert.Equal(1f, group.alpha);
-			Assert.Contains(LocalizationController.Instance.GetDictionaryText("gameOver", Dict.Menu), Screen());
+			Assert.Contains(Hands.Loc("gameOver", Dict.Menu), Screen());
 
 			Press("Continue");
 			Wait(4f);

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
 	public class LevelRulesTests
 	{
@@ -146,15 +146,6 @@ namespace Game.Tests
 			Assert.Equal(expected, pathfinder.GetNextBridgeIndex(splines[from], splines[to]));
 		}
 
-		// An NPC built as the game's NPCs are, without the parts that place it in a level.
-		class Npc : NPC
-		{
-			public Npc(NPCType type, Area room) : base(type, Personality.PersonalityType.Alpha, room, room, 1, null, false, false, true)
-			{
-				Name = "Tester";
-			}
-		}
-
 		// Each hotspot's own possible clue types, ';' between hotspots and ',' between types.
 		[Theory]
 		[InlineData("Name;Strength,Weakness;Pictorial;", NPCType.Procedural)]
@@ -162,7 +153,7 @@ namespace Game.Tests
 		[InlineData("Name;Pictorial", NPCType.Key)]
 		public void RoomSpreadsCluesSoEachHotspotHoldsOneOfItsOwnTypes(string spec, NPCType owner)
 		{
-			InLevel();
+			World.InLevel();
 			var room = new GameObject("Room");
 			var types = spec.Split(';').Select(s => s.Split(',', System.StringSplitOptions.RemoveEmptyEntries)
 				.Select(t => (Clue.ClueTypes)System.Enum.Parse(typeof(Clue.ClueTypes), t)).ToArray()).ToArray();
@@ -175,7 +166,7 @@ namespace Game.Tests
 				return spot.AddComponent<HotspotController>().Set("possibleClueSpawns", own);
 			}).ToArray();
 			area.Initialize();
-			var npc = new Npc(owner, area.Area);
+			var npc = new TestNpc(owner, Personality.PersonalityType.Alpha, area.Area);
 			area.Area.SetOwner(npc);
 
 			Assert.Equal(types.Length, area.Area.Hotspots.Length);
@@ -192,15 +183,6 @@ namespace Game.Tests
 					Assert.True(hotspot.IsInteractable);
 				}
 			}
-		}
-
-		// Boots to the main menu and enters the first game level.
-		static void InLevel()
-		{
-			World.Boot();
-			GameController.Instance.NextLevel();
-			Example.Game.Wait(0.3f);
-			Assert.False(LevelController.IsNull());
 		}
 
 		[Fact]

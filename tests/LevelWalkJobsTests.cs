@@ -7,31 +7,10 @@ using Xunit;
 using Example;
 using G = Example.Game;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
 	public class LevelWalkJobsTests
 	{
-		// Boots, plays through the menu into the first level, and waits until the level controller has built it.
-		public static string Play()
-		{
-			string saves = World.Boot();
-			G.Wait(2f);
-			Assert.True(G.Click("Play"));
-			G.Wait(3f);
-			Assert.True(G.Click("Intro"));
-			for (int i = 0; i < 600 && (LevelController.IsNull() || LevelController.Instance.CurrentLevel?.Areas.Count != 5); i++)
-				Host.Step();
-			Assert.StartsWith("scene=Motel state=Game level=1 gameLevel=0 area=Outside distance=0.00", G.State());
-			return saves;
-		}
-
-		// A flag of the game's Game object (the test namespace Game.Tests hides the type's name).
-		public static bool TheGame(string field)
-		{
-			var type = typeof(GameController).Assembly.GetType("Game");
-			return (bool)type.GetField(field).GetValue(type.GetProperty("Instance").GetValue(null));
-		}
-
 		static double Distance => System.Math.Round(PlayerController.Instance.player.DistanceAlongSpline, 2);
 		static string Area => PlayerController.Instance.player.CurrentArea.AreaName;
 		static string ButtonKind => TouchPanelController.Instance.Get("interactButton") is GameObject b && b.activeSelf
@@ -40,7 +19,7 @@ namespace Game.Tests
 		[Fact]
 		public void LevelIsBuiltWithBridgedRoomsCluesNpcsPathsAndASave()
 		{
-			string saves = Play();
+			string saves = World.Play();
 			var level = LevelController.Instance.CurrentLevel;
 			Assert.Equal(new[] { "Outside", "Room 1", "Room 2", "Room 3", "Lounge" }, level.Areas.Select(a => a.AreaName));
 			Assert.Equal(new[] { "Room 1", "Room 2", "Room 3" }, level.RoomAreas.Select(a => a.AreaName));
@@ -66,8 +45,7 @@ namespace Game.Tests
 		[Fact]
 		public void PlayerWalksSprintsCrossesBridgesAndStopsInEncounters()
 		{
-			Play();
-			G.Wait(1.1f);
+			World.PlayWithNpcs();
 			var camera = Camera.main.transform;
 			Vector3 before = camera.position;
 			G.Move(1f, 2f);
@@ -107,7 +85,7 @@ namespace Game.Tests
 			Assert.True(G.Click("Interact")); // the NPC: an encounter, and its tutorial freezes
 			G.Wait(2.5f);
 			Assert.DoesNotContain("trust=-", G.State()); // in an encounter
-			Assert.True(TheGame("TutorialMessageInProgress"));
+			Assert.True(Game.Instance.TutorialMessageInProgress);
 			double at = Distance;
 			G.Move(1f, 1f);
 			Assert.Equal(at, Distance);

@@ -1,6 +1,4 @@
 // Job tests for the main menu, driven as a player would: boot (J1), play (J2), settings (J3), credits (J4).
-using System;
-using System.IO;
 using System.Linq;
 using Example;
 using UnityEngine;
@@ -8,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using G = Example.Game;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
 	public class MenuJobsTests
 	{
@@ -19,16 +17,13 @@ namespace Game.Tests
 		static GameObject Credits => (GameObject)Menu.Get("CreditsPanel");
 
 		// The sound engine's value of a game parameter (the AudioManager's id to Wwise id).
-		static float Rtpc(SoundBank.GameParameter p) => AkSoundEngine.RTPCValues[unchecked((uint)((int)p - int.MinValue))];
+		static float Rtpc(SoundBank.GameParameter p) => AkSoundEngine.RTPCValues[World.SoundId(p)];
 
 		[Fact]
 		public void BootReadsTheLevelPackAndShowsTheMenu()
 		{
-			var stdout = Console.Out;
-			var log = new StringWriter();
-			Console.SetOut(log);
-			try { World.Boot(); G.Wait(1f); }
-			finally { Console.SetOut(stdout); }
+			var log = new Log();
+			using (log) { World.Boot(); G.Wait(1f); }
 
 			Assert.DoesNotContain("ERROR", log.ToString());
 			Assert.StartsWith("scene=Menu state=Menu level=0", G.State());
@@ -86,10 +81,7 @@ namespace Game.Tests
 			Assert.Contains("Play", G.Screen());
 
 			// The in-between scene's older menu (ButtonController): options panel, language, back to the main menu.
-			G.Click("Play");
-			G.Wait(2.1f);
-			G.Click("Intro");
-			G.Wait(1f);
+			World.Enter(1f);
 			Assert.True(G.Click("Next level (debug)"));
 			G.Wait(1f);
 			Assert.True(G.Click("Options"));
@@ -135,9 +127,7 @@ namespace Game.Tests
 			Assert.Equal(Vector2.zero, Notebook);
 
 			// The credits scene, after the last game level: its panel scrolls, then the main menu loads.
-			G.Click("Play");
-			G.Wait(2.1f);
-			G.Click("Intro");
+			World.Enter();
 			for (int level = 0; level < 3; level++)
 			{
 				G.Wait(1f);

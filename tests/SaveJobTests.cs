@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using G = Example.Game;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
 	public class SaveJobTests
 	{
@@ -23,10 +23,7 @@ namespace Game.Tests
 			string saves = World.Boot();
 			Assert.DoesNotContain("Fortsæt", G.Screen());
 			Assert.False(G.Click("Continue"));
-			G.Click("Play");
-			G.Wait(2.1f);
-			G.Click("Intro");
-			G.Wait(1f);
+			World.Enter(1f);
 			Assert.True(PlayerPrefs.HasKey("SaveData"));
 
 			// Walk (the movement tutorial) to room 1's guest and talk until the encounter ends, won or lost.

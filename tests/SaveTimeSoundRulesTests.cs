@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
 	public class SaveTimeSoundRulesTests
 	{

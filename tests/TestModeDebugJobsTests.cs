@@ -5,23 +5,14 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using static Example.Game;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
 	public class TestModeDebugJobsTests
 	{
-		static void PlayFirstLevel()
-		{
-			World.Boot();
-			Click("Play");
-			Wait(2.5f);
-			Click("Intro");
-			Wait(4f);
-		}
-
 		[Fact]
 		public void EncounterTestStartsAnEncounterWithTheChosenStatsPersonalityAndLevel()
 		{
-			PlayFirstLevel();
+			World.Play(5f);
 			Click("Next level (debug)");
 			Wait(3f);
 			Assert.True(Click("Encounter test"));
@@ -68,7 +59,7 @@ namespace Game.Tests
 		[Fact]
 		public void DebugButtonAdvancesTheLevelAndUtilitiesShowFramesBubblesAndCameraCopies()
 		{
-			PlayFirstLevel();
+			World.Play(5f);
 			Move(1f, 1f);
 			Assert.Contains("60 fps", Screen());
 

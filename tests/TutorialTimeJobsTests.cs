@@ -4,25 +4,16 @@ using Example;
 using Xunit;
 using static Example.Game;
 
-namespace Game.Tests
+namespace Loke.Tests
 {
 	public class TutorialTimeJobsTests
 	{
-		static void PlayFirstLevel()
-		{
-			World.Boot();
-			Click("Play");
-			Wait(2.5f);
-			Click("Intro");
-			Wait(4f);
-		}
-
-		static string Tutorial(string key) => LocalizationController.Instance.GetDictionaryText(key, LocalizationController.SelectDictionary.Tutorial);
+		static string Tutorial(string key) => Hands.Loc(key, LocalizationController.SelectDictionary.Tutorial);
 
 		[Fact]
 		public void TutorialsShowOnceAtTheirMomentAndLokeCommentsWhenWalkingIntoTheTrigger()
 		{
-			PlayFirstLevel();
+			World.Play(5f);
 			var tutorial = TutorialController.Instance;
 			Assert.Contains(Tutorial("holdToMove"), Screen());
 
@@ -72,7 +63,7 @@ namespace Game.Tests
 		[Fact]
 		public void TimeButtonsSpeedUpSlowDownStopAndResetTime()
 		{
-			PlayFirstLevel();
+			World.Play(5f);
 			var player = PlayerController.Instance.player;
 			var time = TimeController.Instance;
 
