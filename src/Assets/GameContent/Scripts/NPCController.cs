@@ -277,7 +277,7 @@ public class NPCController : MonoBehaviour
     public void GenerateNpc(GameObject currentNpc, NPCType type, Personality.PersonalityType personality,
         int level, Area roomToSpawnIn, Area myRoom, BezierSpline spline, KeyCharacterType kc,
         List<EncounterOutcome.OutcomeType> successfulOutcomes, int experienceGain, bool escapable_Encounters, bool disableNPCAfterEncounterLoss,
-        bool endKey, bool startKey, bool einherjerSpawnOnEncounterLoss)
+        bool startKey, bool endKey, bool einherjerSpawnOnEncounterLoss)
     {
         isKeyCharacter = false;
         GameObject myModel;
