@@ -20,15 +20,6 @@ namespace UnityEngine
 		// Root objects of the loaded scenes (then DontDestroyOnLoad), in hierarchy order.
 		public static IEnumerable<GameObject> Roots() => SceneManager.Roots();
 
-		// A prefab: an object in no scene that never gets messages; Instantiate makes live copies of it.
-		public static GameObject Prefab(string name, params Type[] components)
-		{
-			var prefab = new GameObject(name, typeof(Transform), false) { asset = true };
-			foreach (Type type in components)
-				prefab.AddComponent(type);
-			return prefab;
-		}
-
 		// A fresh world: objects forgotten without messages, scenes and pending loads forgotten, time and input reset,
 		// then the [RuntimeInitializeOnLoadMethod] methods run.
 		public static void Reset()

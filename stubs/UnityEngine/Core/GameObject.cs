@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool active = true;
-		internal bool asset;            // a prefab made by the host: in no scene, never active in the hierarchy
 		internal SceneRecord scene;     // set on root objects
 		int activeVersion = -1;
 		bool activeCache;
@@ -48,14 +47,14 @@ namespace UnityEngine
 				if (activeVersion != World.version)
 				{
 					Transform parent = transform.parentT;
-					activeCache = active && !destroyed && (parent == null ? !asset : parent.gameObject.activeInHierarchy);
+					activeCache = active && !destroyed && (parent == null || parent.gameObject.activeInHierarchy);
 					activeVersion = World.version;
 				}
 				return activeCache;
 			}
 		}
 
-		// Active in the hierarchy, not counting the prefab flag (for the GetComponent(s)InChildren searches).
+		// Active in the hierarchy, not counting destruction (for the GetComponent(s)InChildren searches).
 		internal bool ActiveChain => active && (transform.parentT == null || transform.parentT.gameObject.ActiveChain);
 
 		// Deactivation sends OnDisable to the subtree and stops its coroutines; activation sends Awake (first time) and OnEnable.
