@@ -10,7 +10,6 @@ namespace UnityEngine
 	public static class Host
 	{
 		public static float FrameStep = 1f / 60f;
-		public static int FrameCount => Time.frameCount;
 		static double fixedTime;
 		static bool initialized;
 

@@ -39,11 +39,9 @@ public static class AkSoundEngine
 
 	public static IReadOnlyDictionary<string, uint> Banks => banks;
 	public static IReadOnlyList<(uint eventId, GameObject gameObject, uint playingId)> PostedEvents => postedEvents;
-	public static IReadOnlyList<(string trigger, GameObject gameObject)> PostedTriggers => postedTriggers;
 	public static IReadOnlyDictionary<uint, uint> States => states;
 	public static IReadOnlyDictionary<(GameObject gameObject, uint group), uint> Switches => switches;
 	public static IReadOnlyDictionary<uint, float> RTPCValues => rtpcValues;
-	public static IReadOnlyDictionary<(GameObject gameObject, uint rtpc), float> ObjectRTPCValues => objectRtpcValues;
 	public static bool Suspended { get; private set; }
 	public static bool Terminated { get; private set; }
 

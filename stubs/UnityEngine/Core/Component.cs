@@ -17,7 +17,6 @@ namespace UnityEngine
 
 		public bool CompareTag(string tag) => go.CompareTag(tag);
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
@@ -70,12 +69,6 @@ namespace UnityEngine
 			foreach (Coroutine c in Coroutine.running)
 				if (c.owner == this && c.root == routine)
 					c.done = true;
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && routine.owner == this)
-				routine.done = true;
 		}
 
 		public void StopAllCoroutines()

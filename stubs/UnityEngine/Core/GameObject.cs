@@ -13,14 +13,7 @@ namespace UnityEngine
 		int activeVersion = -1;
 		bool activeCache;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, typeof(Transform), true) { }
-
-		public GameObject(string name, params Type[] components) : this(name, typeof(Transform), true)
-		{
-			foreach (Type type in components)
-				AddComponent(type);
-		}
 
 		internal GameObject(string name, Type transformType, bool root)
 		{

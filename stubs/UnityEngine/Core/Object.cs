@@ -37,17 +37,14 @@ namespace UnityEngine
 				World.destroyQueue.Add((obj, Time.now + t));
 		}
 
-		public static void DestroyImmediate(Object obj) => World.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object target) => SceneManager.KeepAlive(target);
 
 		public static Object Instantiate(Object original) => Copier.Clone(original, null, false, null);
 		public static Object Instantiate(Object original, Transform parent) => Copier.Clone(original, parent, false, null);
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Copier.Clone(original, parent, instantiateInWorldSpace, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Copier.Clone(original, null, true, (position, rotation));
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Copier.Clone(original, parent, true, (position, rotation));
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
 

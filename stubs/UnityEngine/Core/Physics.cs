@@ -46,12 +46,6 @@ namespace UnityEngine
 		internal override Vector3 LocalSize => size;
 	}
 
-	public class SphereCollider : Collider
-	{
-		public float radius = 0.5f;
-		internal override Vector3 LocalSize => Vector3.one * (2f * radius);
-	}
-
 	public class CapsuleCollider : Collider
 	{
 		public float radius = 0.5f;
@@ -65,13 +59,11 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
-		public bool useGravity = true;
 	}
 
 	public class Collision
 	{
 		public Collider collider { get; internal set; }
-		public GameObject gameObject => collider.gameObject;
 	}
 
 	internal static class PhysicsWorld

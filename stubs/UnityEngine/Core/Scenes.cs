@@ -44,7 +44,6 @@ namespace UnityEngine.SceneManagement
 
 		static SceneManager() => Reset();
 
-		public static int sceneCountInBuildSettings => registered.Count;
 		public static Scene GetActiveScene() => new Scene(active);
 
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
@@ -64,12 +63,6 @@ namespace UnityEngine.SceneManagement
 			else
 				pending.Add(() => Load(sceneBuildIndex, mode));
 		}
-
-		public static AsyncOperation UnloadSceneAsync(string sceneName) =>
-			UnloadSceneAsync(new Scene(loaded.Find(s => s.name == sceneName || s.path == sceneName)));
-
-		public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) =>
-			UnloadSceneAsync(new Scene(loaded.Find(s => s.buildIndex == sceneBuildIndex)));
 
 		public static AsyncOperation UnloadSceneAsync(Scene scene)
 		{

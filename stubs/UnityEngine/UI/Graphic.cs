@@ -10,7 +10,6 @@ namespace UnityEngine.UI
 	public class Text : Graphic
 	{
 		[SerializeField] string m_Text = string.Empty;
-		public int fontSize = 14;
 
 		public string text
 		{

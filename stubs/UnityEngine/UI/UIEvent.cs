@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEvent as used by UI events (not Unity's code): persistent calls (target, method, argument) plus runtime listeners.
+// Stand-in for Unity's UnityEvent as used by UI events (not Unity's code): persistent calls (target, method, argument).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -22,11 +22,6 @@ namespace UnityEngine.UI
 	public class UIEvent
 	{
 		public List<PersistentCall> calls = new List<PersistentCall>();
-		[NonSerialized] List<Action> listeners;
-
-		public void AddListener(Action call) => (listeners ??= new List<Action>()).Add(call);
-		public void RemoveListener(Action call) => listeners?.Remove(call);
-		public void RemoveAllListeners() => listeners?.Clear();
 
 		public void AddPersistentListener(Object target, string method) => Add(target, method, PersistentCall.NoArg, 0, false, null);
 		public void AddPersistentListener(Object target, string method, int arg) => Add(target, method, PersistentCall.IntArg, arg, false, null);
@@ -38,7 +33,7 @@ namespace UnityEngine.UI
 			calls.Add(new PersistentCall { target = target, method = method, argKind = kind, intArg = i, boolArg = b, stringArg = s ?? string.Empty });
 		}
 
-		// Persistent calls first (by reflection, public or private; a call whose target is gone is skipped), then runtime listeners.
+		// Persistent calls (by reflection, public or private; a call whose target is gone is skipped).
 		public void Invoke()
 		{
 			foreach (PersistentCall call in calls.ToArray())
@@ -57,9 +52,6 @@ namespace UnityEngine.UI
 				}
 				m.Invoke(call.target, arg == null ? null : new[] { arg });
 			}
-			if (listeners != null)
-				foreach (Action listener in listeners.ToArray())
-					listener();
 		}
 
 		static MethodInfo Find(Type type, string name, Type argType)

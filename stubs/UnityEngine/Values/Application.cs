@@ -7,8 +7,6 @@ namespace UnityEngine
 	{
 		public static string persistentDataPath = Path.Combine(Directory.GetCurrentDirectory(), "PersistentData");
 		public static string streamingAssetsPath = Path.Combine(Directory.GetCurrentDirectory(), "Assets", "StreamingAssets");
-		public static bool isEditor => false;
-		public static bool isPlaying => true;
 	}
 
 	public static class Screen

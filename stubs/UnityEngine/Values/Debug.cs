@@ -11,17 +11,12 @@ namespace UnityEngine
 		static string Text(object message) => message == null ? "Null" : message.ToString();
 
 		public static void Log(object message) => Console.Out.WriteLine(Text(message));
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Console.Out.WriteLine("WARNING: " + Text(message));
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Console.Out.WriteLine("ERROR: " + Text(message));
-		public static void LogError(object message, Object context) => LogError(message);
 		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-		public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
 		public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
 		public static void LogException(Exception exception) => LogError(exception.GetType().Name + ": " + exception.Message);
 
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 	}
 }

@@ -5,37 +5,30 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
 		Space = 32,
 		UpArrow = 273,
 		DownArrow = 274,
 		RightArrow = 275,
 		LeftArrow = 276,
-		Mouse0 = 323,
-		Mouse1 = 324,
-		Mouse2 = 325
+		Mouse0 = 323
 	}
 
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
 
 		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => released.Contains(key);
-		public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
 		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-		public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
-		// Host side: press or release a key; the Down/Up edge lasts until EndFrame.
+		// Host side: press or release a key; the Down edge lasts until EndFrame.
 		public static void SetKey(KeyCode key, bool down)
 		{
 			if (down && held.Add(key))
 				pressed.Add(key);
-			else if (!down && held.Remove(key))
-				released.Add(key);
+			else if (!down)
+				held.Remove(key);
 		}
 
 		public static void SetMouseButton(int button, bool down)
@@ -46,7 +39,6 @@ namespace UnityEngine
 		public static void EndFrame()
 		{
 			pressed.Clear();
-			released.Clear();
 		}
 
 		public static void Reset()

@@ -18,8 +18,5 @@ namespace UnityEngine
 			this.width = width;
 			this.height = height;
 		}
-
-		public float xMax => x + width;
-		public float yMax => y + height;
 	}
 }
