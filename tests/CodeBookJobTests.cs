@@ -47,6 +47,8 @@ namespace Loke.Tests
 			var timings = log.Lines().Skip(8).ToArray();
 			Assert.Equal(steps.Length, timings.Length);
 			Assert.All(steps.Zip(timings), step => Assert.StartsWith(step.First, step.Second));
+			var took = timings.Skip(1).Take(6).Select(line => float.Parse(line.Substring(line.LastIndexOf(' ') + 1), System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+			Assert.Contains(took, time => time > 0f);
 
 			// A body that falls onto the box logs the collision's enter, and its exit when it leaves
 			var box = new GameObject("Box");
