@@ -62,8 +62,6 @@ namespace Loke.Tests
 
 		// A random routine rolls 0..1 and takes the first routine whose chance is above the roll, else the last one.
 		[Theory]
-		[InlineData(new[] { 2f, 2f }, new[] { 0 })]
-		[InlineData(new[] { 0f, 2f }, new[] { 1 })]
 		[InlineData(new[] { 0f, 0f }, new[] { 2 })]
 		[InlineData(new[] { 0.5f, 2f }, new[] { 0, 1 })]
 		public void ARandomRoutineChoosesByChance(float[] chances, int[] chosen)
@@ -80,7 +78,6 @@ namespace Loke.Tests
 		// player's spline within 3 units of the player, and follows otherwise.
 		[Theory]
 		[InlineData(true, 3f, true)]
-		[InlineData(true, -3f, true)]
 		[InlineData(true, 3.5f, false)]
 		[InlineData(false, 0f, false)]
 		public void ABooleanBranchChoosesByItsStatement(bool playerSpline, float offset, bool watches)

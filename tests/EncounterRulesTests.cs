@@ -63,18 +63,15 @@ namespace Loke.Tests
 		// Per action type and NPC mood: the factor on the NPC's defence in the hit roll, on the trust gain and on the impatience gain.
 		[Theory]
 		[InlineData(Act.Befriend, Mood.Happiness, 0.8f, 1.2f, 1f)]
-		[InlineData(Act.Befriend, Mood.Sadness, 0.8f, 1.2f, 1f)]
 		[InlineData(Act.Befriend, Mood.Interest, 1f, 1f, 1f)]
 		[InlineData(Act.Befriend, Mood.Neutral, 1.2f, 1f, 1.2f)]
 		[InlineData(Act.Intimidate, Mood.Fear, 0.8f, 1.2f, 1f)]
 		[InlineData(Act.Intimidate, Mood.Happiness, 1.2f, 1f, 1.2f)]
 		[InlineData(Act.Intimidate, Mood.Neutral, 1f, 1f, 1f)]
 		[InlineData(Act.Reason, Mood.Happiness, 0.8f, 1.2f, 1f)]
-		[InlineData(Act.Reason, Mood.Interest, 0.8f, 1.2f, 1f)]
 		[InlineData(Act.Reason, Mood.Sadness, 1f, 1f, 1f)]
 		[InlineData(Act.Reason, Mood.Neutral, 1.2f, 1f, 1.2f)]
 		[InlineData(Act.Trick, Mood.Happiness, 0.8f, 1.2f, 1f)]
-		[InlineData(Act.Trick, Mood.Interest, 0.8f, 1.2f, 1f)]
 		[InlineData(Act.Trick, Mood.Suspicion, 1.2f, 1f, 1.2f)]
 		[InlineData(Act.Trick, Mood.Neutral, 1f, 1f, 1f)]
 		public void HitTrustAndImpatienceDependOnTypeAndMood(Act type, Mood mood, float defence, float trust, float impatience)

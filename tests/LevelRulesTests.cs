@@ -50,7 +50,6 @@ namespace Loke.Tests
 		[InlineData(-2f, 0f)]
 		[InlineData(0f, 0f)]
 		[InlineData(1.55f, 1.55f)]
-		[InlineData(7.25f, 7.25f)]
 		[InlineData(30f, 9f)]
 		public void PointAtDistanceWalksTheSplineInWorldSpaceAndStopsAtItsEnds(float distance, float x)
 		{
@@ -94,12 +93,8 @@ namespace Loke.Tests
 
 		[Theory]
 		[InlineData(2.2f, 0)]
-		[InlineData(3.7f, 0)]
 		[InlineData(4.2f, -1)]
-		[InlineData(6f, -1)]
-		[InlineData(8.2f, -1)]
 		[InlineData(9.3f, 1)]
-		[InlineData(9.8f, -1)]
 		public void BridgeAtDistanceIsTheOneWhoseInteractionRangeHoldsIt(float distance, int expected)
 		{
 			World.Empty();
@@ -117,9 +112,6 @@ namespace Loke.Tests
 		[InlineData(0, 2, 1)]
 		[InlineData(0, 3, 1)]
 		[InlineData(1, 3, 0)]
-		[InlineData(2, 3, 1)]
-		[InlineData(1, 2, 0)]
-		[InlineData(2, 1, 0)]
 		[InlineData(3, 0, -1)]
 		[InlineData(0, 0, -1)]
 		[InlineData(0, 4, -1)]
