@@ -1,5 +1,5 @@
 // The host: boots the game as Unity would (assets, scenes in build order, the first scene, frames at 1/60 s) and
-// plays the player's hands (wait, click, slide, move, sprint, tap) and eyes (screen, state). Used by Program and by the tests.
+// plays the player's hands (wait, click, slide, type, move, sprint, tap) and eyes (screen, state). Used by Program and by the tests.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -76,13 +76,13 @@ namespace Example
 			Host.Run(seconds);
 		}
 
-		// Presses the first active, interactable button whose shown text or object name is label.
-		public static bool Click(string label)
+		// Presses the n-th (from 1, in hierarchy order) active, interactable button whose shown text or object name is label.
+		public static bool Click(string label, int n = 1)
 		{
 			foreach (var root in Host.Roots().ToArray())
 				foreach (var button in root.GetComponentsInChildren<Button>())
-					if ((Same(button.name, label) || Same(Shown(button.transform), label)) && button.Click())
-						return true;
+					if ((Same(button.name, label) || Same(Shown(button.transform), label)) && button.IsInteractable() && --n == 0)
+						return button.Click();
 			return false;
 		}
 
@@ -109,17 +109,28 @@ namespace Example
 			return null;
 		}
 
+		// The first active, interactable T named label, or null.
+		static T Usable<T>(string label) where T : Selectable
+		{
+			return Host.Roots().ToArray().SelectMany(root => root.GetComponentsInChildren<T>()).FirstOrDefault(s => Same(s.name, label) && s.IsInteractable());
+		}
+
 		// Drags the first active, interactable slider named label to value (its onValueChanged calls run); says whether it did.
 		public static bool Slide(string label, float value)
 		{
-			foreach (var root in Host.Roots().ToArray())
-				foreach (var slider in root.GetComponentsInChildren<Slider>())
-					if (Same(slider.name, label) && slider.IsInteractable())
-					{
-						slider.value = value;
-						return true;
-					}
-			return false;
+			var slider = Usable<Slider>(label);
+			if (slider != null)
+				slider.value = value;
+			return slider != null;
+		}
+
+		// Writes text into the first active, interactable input field named label; says whether it did.
+		public static bool Type(string label, string text)
+		{
+			var field = Usable<InputField>(label);
+			if (field != null)
+				field.text = text;
+			return field != null;
 		}
 
 		public static void Move(float value, float seconds)
@@ -202,12 +213,16 @@ namespace Example
 			switch (words[0].ToLowerInvariant())
 			{
 				case "wait" when one: Wait(numbers[0]); return null;
-				case "click": return Click(rest) ? null : "no clickable button: " + rest;
+				case "click":
+					int hash = rest.LastIndexOf(" #");
+					return (hash > 0 && int.TryParse(rest.Substring(hash + 2), out int n) ? Click(rest.Substring(0, hash), n) : Click(rest)) ? null : "no clickable button: " + rest;
 				case "move" when two: Move(numbers[0], numbers[1]); return null;
 				case "sprint" when two: Sprint(numbers[0], numbers[1]); return null;
 				case "tap": Tap(); return null;
 				case "slide" when numbers.Length > 1 && !float.IsNaN(numbers[^1]):
 					return Slide(rest.Substring(0, rest.LastIndexOf(' ')), numbers[^1]) ? null : "no slider to slide: " + rest;
+				case "type" when rest.Contains(' '):
+					return Type(rest.Substring(0, rest.LastIndexOf(' ')), rest.Substring(rest.LastIndexOf(' ') + 1)) ? null : "no input field to type in: " + rest;
 				case "screen": return Screen();
 				case "state": return State();
 				case "quit": return null;

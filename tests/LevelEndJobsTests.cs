@@ -1,5 +1,5 @@
 // Jobs J12 (level end: the lift, the level-up screen, the in-between scene, the next level) and J13 (game over: the panel
-// fades in; continue restarts from the save, main menu starts afresh), issue 19, played from the start.
+// fades in; continue restarts from the save, main menu starts afresh), issues 19, 29 and 30, played from the start.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -60,24 +60,29 @@ namespace Loke.Tests
 			Assert.Equal(attributes.Select(a => a.LinkedActionType.ToString()), rows.Select(r => ((Text)r.Get("statNameText")).text));
 			var pointsLeft = (Text)LevelUpController.Instance.Get("pointsLeftText");
 			Assert.Equal(points.ToString(), pointsLeft.text);
-			Button Row(int row, string sign) => rows[row].GetComponentsInChildren<Button>().First(b => b.name == sign);
-			int value = attributes[0].attributeValue;
-			Assert.True(Row(0, "+").Click());
-			Assert.True(Row(0, "+").Click());
-			Assert.True(Row(0, "-").Click());
-			Assert.True(Row(1, "-").Click()); // nothing given to it: nothing taken back
-			Assert.Equal((value + 1).ToString(), rows[0].statValueText.text);
-			Assert.Equal(attributes[1].attributeValue.ToString(), rows[1].statValueText.text);
+			int value = attributes[2].attributeValue;
+			Assert.Null(Execute("click + #3"));
+			Assert.Null(Execute("click + #3"));
+			Assert.Null(Execute("click - #3"));
+			Assert.Null(Execute("click - #1")); // nothing given to it: nothing taken back
+			Assert.Equal((value + 1).ToString(), rows[2].statValueText.text);
+			Assert.Equal(attributes[0].attributeValue.ToString(), rows[0].statValueText.text);
 			Assert.Equal((points - 1).ToString(), pointsLeft.text);
 			Assert.Contains((points - 1).ToString(), Screen().Split(System.Environment.NewLine));
 
+			// The in-between scene shows its own menu only (and the debug canvas), none of the level's canvases
+			string[] inBetween = new[] { "inBetween", "nextLevel", "settings", "encounterTest", "mainMenu" }.Select(key => Hands.Loc(key, Dict.Menu))
+				.Concat(new[] { "Next level (debug)", "60 fps" }).ToArray();
 			Press("Next level");
 			Wait(1f);
 			Assert.StartsWith("scene=InBetween state=InBetween level=4 gameLevel=0", State());
+			Assert.Equal(inBetween, Screen().Split(System.Environment.NewLine));
 			Press("Drive on");
 			Wait(4f);
 			Assert.StartsWith("scene=Motel state=Game level=1 gameLevel=1 area=Outside distance=0.00", State());
-			Assert.Equal(value + 1, Player.Instance.MyPlayerStats.PlayerAttributes[0].attributeValue);
+			Assert.Equal(value + 1, Player.Instance.MyPlayerStats.PlayerAttributes[2].attributeValue);
+			Assert.True(Walking);
+			Assert.True(NotebookController.Instance.gameObject.activeInHierarchy);
 			Assert.Equal(points - 1, Player.Instance.MyPlayerStats.ExperiencePoints);
 
 			// Level 2 has no level-up screen: the lift's win fades to white, then the in-between scene and level 3.
@@ -91,6 +96,7 @@ namespace Loke.Tests
 			Assert.False(win.activeSelf);
 			Wait(1.5f);
 			Assert.StartsWith("scene=InBetween state=InBetween level=4 gameLevel=1", State());
+			Assert.Equal(inBetween, Screen().Split(System.Environment.NewLine));
 			Press("Drive on");
 			Wait(4f);
 			Assert.StartsWith("scene=Motel state=Game level=1 gameLevel=2 area=Outside distance=0.00", State());

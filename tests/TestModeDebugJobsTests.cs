@@ -24,10 +24,12 @@ namespace Loke.Tests
 			Assert.False(TouchPanelController.Instance.gameObject.activeSelf);
 
 			// The player types the attribute values, picks the personality and the level (which stops at 0)
-			test.befriendValueText.text = "14";
-			test.intimidateValueText.text = "3";
-			test.reasonValueText.text = "5";
-			test.trickValueText.text = "7";
+			Assert.Equal("10", test.befriendValueText.text);
+			Assert.Null(Execute("type Befriend 14"));
+			Assert.True(Type("intimidate", "3"));
+			Assert.True(Type("reason", "5"));
+			Assert.True(Type("trick", "7"));
+			Assert.Equal("14", test.befriendValueText.text);
 			Click("SuperBeta");
 			for (int i = 0; i < 3; i++)
 				Click("-");

@@ -344,7 +344,10 @@ namespace Example
 			foreach (var stat in new[] { "befriend", "break", "intimidate", "reason", "trick" })
 			{
 				Label(stat, t, stat);
-				test.Set(stat + "ValueText", Label(stat + " value", t, "10"));
+				var field = Ui<InputField>(stat, t);
+				field.textComponent = Label("Text", field.transform);
+				field.text = "10";
+				test.Set(stat + "ValueText", field.textComponent);
 			}
 			Loc("Personality", t, "personality");
 			for (int i = 0; i <= (int)Personality.PersonalityType.SuperOmega; i++)

@@ -47,7 +47,7 @@ public class UIController : Singleton<UIController>
 		{
 			StartGameState(state_args);
 		}
-		else if (state_args.newState == GameState.Menu)
+		else if (state_args.newState == GameState.Menu || state_args.newState == GameState.InBetween)
 		{
 			MenuGameState(state_args);
 		}

@@ -1,4 +1,5 @@
-// Stand-in for Unity's UI Selectable, Button and Slider (not Unity's code): interactable, onClick with persistent calls, slider value.
+// Stand-in for Unity's UI Selectable, Button, Slider and InputField (not Unity's code): interactable, onClick with persistent
+// calls, slider value, input text.
 using System;
 
 namespace UnityEngine.UI
@@ -40,12 +41,14 @@ namespace UnityEngine.UI
 
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
-		// Host side: a player's click; invokes onClick only when the button can be clicked, and says whether it did.
+		// Host side: a player's click; invokes onClick only when the button can be clicked (an exception is logged, as Unity
+		// does), and says whether it did.
 		public bool Click()
 		{
 			if (!IsInteractable())
 				return false;
-			onClick.Invoke();
+			try { onClick.Invoke(); }
+			catch (Exception e) { Debug.LogException(e); }
 			return true;
 		}
 	}
@@ -71,6 +74,24 @@ namespace UnityEngine.UI
 					return;
 				m_Value = v;
 				onValueChanged.Invoke();
+			}
+		}
+	}
+
+	public class InputField : Selectable
+	{
+		public Text textComponent;
+		[SerializeField] string m_Text = "";
+
+		// What the player wrote, shown in the text component.
+		public string text
+		{
+			get => m_Text;
+			set
+			{
+				m_Text = value;
+				if (textComponent != null)
+					textComponent.text = value;
 			}
 		}
 	}

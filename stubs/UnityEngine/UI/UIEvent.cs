@@ -50,7 +50,7 @@ namespace UnityEngine.UI
 					Debug.LogError("Persistent call: no method " + call.method + "(" + argType?.Name + ") on " + call.target.GetType().Name);
 					continue;
 				}
-				m.Invoke(call.target, arg == null ? null : new[] { arg });
+				m.Invoke(call.target, BindingFlags.DoNotWrapExceptions, null, arg == null ? null : new[] { arg }, null);
 			}
 		}
 
