@@ -49,6 +49,9 @@ namespace Loke.Tests
 			Assert.All(steps.Zip(timings), step => Assert.StartsWith(step.First, step.Second));
 			var took = timings.Skip(1).Take(6).Select(line => float.Parse(line.Substring(line.LastIndexOf(' ') + 1), System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 			Assert.Contains(took, time => time > 0f);
+			new GameObject("No iterations").AddComponent<EventPerformanceTest>(); // with no handler added it still logs each step
+			Host.Step();
+			Assert.Equal(steps, log.Lines().Skip(16).Select(line => steps.FirstOrDefault(line.StartsWith)));
 
 			// A body that falls onto the box logs the collision's enter, and its exit when it leaves
 			var box = new GameObject("Box");

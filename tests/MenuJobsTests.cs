@@ -26,6 +26,7 @@ namespace Loke.Tests
 			using (log) { World.Boot(); G.Wait(1f); }
 
 			Assert.DoesNotContain("ERROR", log.ToString());
+			Assert.Single(log.Lines("SetRTPCValue Caught")); // the start scene is initialized once
 			Assert.StartsWith("scene=Menu state=Menu level=0", G.State());
 			Assert.False(AudioManager.IsNull() || LocalizationController.IsNull() || UIController.IsNull());
 			Assert.Equal("Assets/Scenes/Motel.unity", ((LevelPack)GameController.Instance.Get("LevelPack")).ScenePaths[1]);

@@ -67,7 +67,9 @@ public class GameController : Singleton<GameController> {
 
         SetupDirtySaving();
 
-		StartCoroutine (PostLoadLevel (GameState.None, game.State));
+		// LoadLevel has started the post-load of the level pack's start scene
+		if (LevelPack == null)
+			StartCoroutine (PostLoadLevel (GameState.None, game.State));
 	}
 
     public void OnGameStateChange (GameStateChanged_Args state_args) {

@@ -20,6 +20,12 @@ public class NPCCluePanel : MonoBehaviour
 
     private void Start()
     {
+        // A panel given its NPC before it started already shows that NPC's clues
+        if (NpcController != null)
+        {
+            return;
+        }
+
         npcClueElements = new List<GameObject>();
         ResetClueElements();
     }
@@ -63,6 +69,8 @@ public class NPCCluePanel : MonoBehaviour
     public void UpdateClues(List<Clue> clues)
     {
         ResetClueElements();
+        SetName("???");
+        BackgroundPictureObject.SetActive(false);
 
         SetRoomName(NpcController.Npc.MyRoom.AreaName);
 

@@ -29,7 +29,7 @@ public class EventPerformanceTest : MonoBehaviour
         Debug.Log("Delegate += took " + (Time.realtimeSinceStartup - startTime));
 
         startTime = Time.realtimeSinceStartup;
-        MyCustomDelegateEvent(1);
+        MyCustomDelegateEvent?.Invoke(1);
         Debug.Log("Delegate Call took " + (Time.realtimeSinceStartup - startTime));
 
         startTime = Time.realtimeSinceStartup;
@@ -47,7 +47,7 @@ public class EventPerformanceTest : MonoBehaviour
         Debug.Log("Action += took " + (Time.realtimeSinceStartup - startTime));
 
         startTime = Time.realtimeSinceStartup;
-        MyAction(1);
+        MyAction?.Invoke(1);
         Debug.Log("Action Call took " + (Time.realtimeSinceStartup - startTime));
 
         startTime = Time.realtimeSinceStartup;
