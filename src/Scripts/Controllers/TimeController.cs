@@ -14,10 +14,13 @@ public class TimeController : Singleton<TimeController>
 	public override void Initialize(GameStateChanged_Args state_args)
 	{
 		// Hard/Programmatically set initial scale.
+		Scale = normalScale;
+		CurrentTimeState = TimeStates.NORMAL;
 		ResetScale();
 	}
 
 	public void ResetScale() {
+		StopAllCoroutines(); // a stop still waiting for its delay is called off
 		if (CurrentTimeState == TimeStates.NORMAL) { return; }
 		StartCoroutine(ResetTimeDelay());
 	}
@@ -39,6 +42,7 @@ public class TimeController : Singleton<TimeController>
 	}
 
     public void StopTime() {
+		StopAllCoroutines(); // a reset still waiting for its delay is called off
 		if (CurrentTimeState == TimeStates.PAUSED) { return; }
 		StartCoroutine (StopTimeDelay());
     }

@@ -113,7 +113,7 @@ public class MainMenuController : MonoBehaviour
         CreditsPanel.transform.position = creditStartPosition;
         CreditsPanel.SetActive(false);
 
-        SettingsButtons.interactable = true;
+        SettingsButtons.interactable = !GameController.Instance.GameOverCredits;
         if (GameController.Instance.GameOverCredits)
         {
             GameController.Instance.GameOverCredits = false;

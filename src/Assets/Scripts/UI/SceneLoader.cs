@@ -38,6 +38,7 @@ public class SceneLoader : Singleton<SceneLoader> {
 		WWW www = new WWW(path);
 		yield return www;
 		string json = www.text;
+		www.Dispose();
 
 		JsonUtility.FromJsonOverwrite(json, levelPack);
 

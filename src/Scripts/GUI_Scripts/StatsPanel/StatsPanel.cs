@@ -25,7 +25,7 @@ public class StatsPanel : MonoBehaviour
             experience = Player.Instance.MyPlayerStats.ExperiencePoints;
 
             if (level < Player.Instance.MyPlayerStats.Level) {
-                requiredExp += 100;
+                requiredExp += 100 * (Player.Instance.MyPlayerStats.Level - level);
             }
 
             level = Player.Instance.MyPlayerStats.Level;

@@ -99,7 +99,7 @@ public class PanelElementController : MonoBehaviour, IPanel
         {
             t += Time.unscaledDeltaTime / duration;
 
-            startPosition = Vector2.Lerp(startPosition, endPosition, Time.deltaTime * animationSpeed);
+            startPosition = Vector2.Lerp(startPosition, endPosition, Time.unscaledDeltaTime * animationSpeed);
             movingRectTransform.anchoredPosition = startPosition;
             yield return null;
         }
@@ -175,7 +175,7 @@ public class PanelElementController : MonoBehaviour, IPanel
         while (t < duration)
         {
             t += Time.unscaledDeltaTime / duration;
-            startOffsetMax = Vector2.Lerp(startOffsetMax, endOffsetMax, Time.deltaTime * animationSpeed);
+            startOffsetMax = Vector2.Lerp(startOffsetMax, endOffsetMax, Time.unscaledDeltaTime * animationSpeed);
             movingRectTransform.offsetMax = startOffsetMax;
 
             yield return null;
@@ -190,7 +190,7 @@ public class PanelElementController : MonoBehaviour, IPanel
         while (t < duration)
         {
             t += Time.unscaledDeltaTime / duration;
-            startOffsetMin = Vector2.Lerp(startOffsetMin, endOffsetMin, Time.deltaTime * animationSpeed);
+            startOffsetMin = Vector2.Lerp(startOffsetMin, endOffsetMin, Time.unscaledDeltaTime * animationSpeed);
             movingRectTransform.offsetMin = startOffsetMin;
 
             yield return null;

@@ -22,6 +22,11 @@ public class CharacterExample : MonoBehaviour
         EventTypes.Instance.OnMyEventHandlerTriggered += OnEventHandlerTriggered;
     }
 
+    private void OnDestroy()
+    {
+        StopListeners();
+    }
+
     private void StopListeners()
     {
         EventTypes.Instance.OnMyCustomDelegateEventTriggered -= OnCustomDelegateEventTriggered;

@@ -194,7 +194,7 @@ public class NotebookController : Singleton<NotebookController>
             Color target = BackgroundImage.color; target.a = 0.5f;
             BackgroundImage.raycastTarget = true;
             StartCoroutine(ChangeImageColor(BackgroundImage, BackgroundImage.color, target, animationDuration, false));
-            Singleton<AudioManager>.Instance.TriggerEvent(SoundBank.Event.CloseNoteBook);
+            Singleton<AudioManager>.Instance.TriggerEvent(SoundBank.Event.OpenNoteBook);
             OpenMenuButton.image.color = new Color(1, 1, 1, 1);
             if (Singleton<TimeController>.Instance != null)
             {
@@ -214,7 +214,7 @@ public class NotebookController : Singleton<NotebookController>
             Color og = BackgroundImage.color; og.a = 0;
             BackgroundImage.raycastTarget = false;
             StartCoroutine(ChangeImageColor(BackgroundImage, BackgroundImage.color, og, animationDuration, true));
-            Singleton<AudioManager>.Instance.TriggerEvent(SoundBank.Event.OpenNoteBook);
+            Singleton<AudioManager>.Instance.TriggerEvent(SoundBank.Event.CloseNoteBook);
             AllButtonsSetActive(false);
 
             OpenMenuButton.image.color = new Color(1, 1, 1, 0);
@@ -266,7 +266,7 @@ public class NotebookController : Singleton<NotebookController>
             yield return null;
         }
         img.color = targetColor;
-        if (disableAtEnd)
+        if (disableAtEnd && !bookIsGoingToBeActive)
         {
             img.gameObject.SetActive(false);
         }
@@ -444,6 +444,7 @@ public class NotebookController : Singleton<NotebookController>
         OpenNpcCluesButton.interactable = value;
         OpenKeyCharactersButton.interactable = value;
         OpenMenuButton.interactable = value;
+        openStatsButton.interactable = value;
     }
 
     void SetNotebookMainSprite(Sprite s)
