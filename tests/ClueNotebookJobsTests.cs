@@ -90,6 +90,7 @@ namespace Loke.Tests
 			G.Wait(0.1f);
 			Assert.False(G.Click("Stats"));
 			Assert.Contains("XP.: 0 / 100", G.Screen());
+			Assert.All(Book.statPanel.GetComponentsInChildren<SetActionType>(), t => Assert.Equal(Color.red, t.GetComponent<Text>().color)); // each has an action
 			var befriend = Book.statPanel.GetComponentsInChildren<AbilityNotebookUI>()[0];
 			Assert.Equal((Color.red, Color.red), (((Text)befriend.Get("strongAttack")).color, ((Text)befriend.Get("name")).color));
 			Assert.NotEqual(Color.red, ((Text)befriend.Get("preciseAttack")).color); // unlocked at level 2

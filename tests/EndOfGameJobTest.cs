@@ -33,6 +33,7 @@ namespace Loke.Tests
 
 			Sprint(1f, 1.3f);
 			Assert.StartsWith("scene=Motel state=Game level=1 gameLevel=2 area=Outside distance=33.50", State());
+			Assert.Empty(Object.FindObjectsOfType<SetMusicState>()); // the trigger set the music and removed itself
 			Assert.True(PlayerController.Instance.MovementIsDisabled);
 			Assert.Equal(1f, ((CanvasGroup)SpeechCanvas.Instance.Get("LetterboxCanvasGroup")).alpha);
 			var title = (Image)TouchPanelController.Instance.Get("endGameImage");

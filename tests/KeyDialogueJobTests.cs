@@ -28,9 +28,14 @@ namespace Loke.Tests
 				for (int tap = 0; tap < 8 && KeyButtons.Length == 0; tap++, Wait(0.5f))
 					Tap();
 				Assert.Contains(node.KeyCharacterTalkText, Screen());
+				Assert.Equal((int)SoundBank.Music.KCDialogue, AudioManager.Instance.GetState(1844459222)); // the Music group: dialogue music
 				var enabled = Enumerable.Range(0, 4).Where(i => !node.IsChoiceDisabled[i]).ToArray();
 				Assert.Equal(enabled.Select(i => node.PlayerChoices[i]), KeyButtons.Select(b => b.GetComponentInChildren<Text>().text));
 				Hands.Press(node.PlayerChoices[enabled[0]]);
+				Tap(); // while Loke's line appears: it shows whole, and stays until the next tap
+				Assert.Contains(encounter.PlayerSentence, Screen());
+				Wait(1f);
+				Assert.Contains(encounter.PlayerSentence, Screen());
 				node = node.NextNode[enabled[0]];
 				Assert.Same(node, encounter.KeyNode);
 			}

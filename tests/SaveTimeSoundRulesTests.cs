@@ -128,9 +128,9 @@ namespace Loke.Tests
 			Assert.Equal(Id(music), Music);
 		}
 
-		// On Fenris's level a lost Fenrir encounter or an escape gives the level music back after the fade.
+		// On Fenris's level a lost Fenrir encounter or an escape plays the escape music, and the level music comes back after the fade.
 		[Theory]
-		[InlineData(false, "Intro")]
+		[InlineData(false, "EscapeEncounter")]
 		[InlineData(true, "EscapeEncounter")]
 		public void FenrisLevelMusicComesBackAfterItsDelay(bool escaped, string first)
 		{

@@ -253,7 +253,7 @@ namespace Example
 			for (int i = 0; i < actions.Length; i++)
 			{
 				var type = Loc(actions[i], stats.transform, actions[i], Dict.Action).gameObject.AddComponent<SetActionType>();
-				type.Set("txt", type.GetComponent<Text>()).Set("actionType", (PlayerStats.ActionType)i).Set("encounterOption", (PlayerStats.EncounterOption)(2 * i));
+				type.Set("actionType", (PlayerStats.ActionType)i).Set("encounterOption", (PlayerStats.EncounterOption)(2 * i));
 				types.Add(type);
 				var ability = Ui<AbilityNotebookUI>(actions[i] + " abilities", stats.transform);
 				ability.Set("name", Loc("Name", ability.transform, actions[i], Dict.Action))

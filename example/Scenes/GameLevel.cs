@@ -110,7 +110,6 @@ namespace Example
 			onStart.SetOnStart = true;
 			var onTrigger = Trigger<SetMusicState>(motel.transform, "Music state trigger", 31f);
 			onTrigger.MusicState = SoundBank.Music.LastLevel;
-			onTrigger.DestroyAfterTriggering = false;
 			return motel.gameObject;
 		}
 

@@ -20,13 +20,13 @@ public class Suspicion
 
     public void UpdateSuspicionPoints()
     {
-            CurrentSuspicionPoints += suspicionIncrease;
+            currentSuspicionPoints += suspicionIncrease;
         EventController.TriggerEvent(GameEvent.SuspicionChanged, new SuspicionChanged_Args(currentSuspicionPoints, suspicionIncrease));
     }
 
     public void SuspicionPenalty(float penalty)
     {
-            CurrentSuspicionPoints += penalty;
+            currentSuspicionPoints += penalty;
         EventController.TriggerEvent(GameEvent.SuspicionChanged, new SuspicionChanged_Args(currentSuspicionPoints, penalty));
     }
 

@@ -372,7 +372,7 @@ public class AudioEventHandler : Singleton<AudioEventHandler>
 					
 					delayRoutine = DelayMusicStateChange(SoundBank.Music.FenrisLevel, fenrisDelay);
 					StartCoroutine(delayRoutine);
-					return;
+					break;
 				}
 				
 				wereInKeyEncounter = true;

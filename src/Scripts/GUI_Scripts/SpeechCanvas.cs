@@ -192,6 +192,8 @@ public class SpeechCanvas : Singleton<SpeechCanvas>
     {
         Color pausecolor = PauseImage.color;
         if (enable) {
+            pausecolor.a = 1;
+            PauseImage.gameObject.SetActive(true);
             Game.Instance.TutorialMessageInProgress = true;
         }
         else {
@@ -324,7 +326,7 @@ public class SpeechCanvas : Singleton<SpeechCanvas>
             string sentence = text;
 
             if(!text.Equals("...") && !text.Equals("…")) {
-                KeyCharacterType encounteredKeyNPCType = ((KeyCharacter)Game.Instance.CurrentEncounter.TheNPC).Type;
+                KeyCharacterType encounteredKeyNPCType = Game.Instance.CurrentEncounter.TheNPC is KeyCharacter keyNPC ? keyNPC.Type : KeyCharacterType.None;
                 Singleton<AudioEventHandler>.Instance.NPCTalking(encounteredKeyNPCType);
             }
 
@@ -355,11 +357,11 @@ public class SpeechCanvas : Singleton<SpeechCanvas>
     /// <param name="commentAppearanceDuration">How long the comment stays visible when it disappears by itself</param>
     public void OnPlayerComment(string text, bool freezeTime, float commentAppearanceDuration = 4.0f) {
         string lokiText = string.Empty;
-        // remember a comment is in progress, as this (coincidentally) changes the input state of the player,
-        // so they cannot interact with object in the game world
-        commentInProgress = true;
 
         if (!ConsistsOnlyOfWhiteSpace(text)) {
+            // remember a comment is in progress, as this (coincidentally) changes the input state of the player,
+            // so they cannot interact with object in the game world
+            commentInProgress = true;
             if(!dialogueInProgress) {
                 SetSpeechBubbleState(true);
 
@@ -410,6 +412,10 @@ public class SpeechCanvas : Singleton<SpeechCanvas>
         string currentString = string.Empty;
         int currentIndex = 0;
         while (!hasBeenClicked || currentString.Length < text.Length) {
+            if (hasBeenClicked) {
+                hasBeenClicked = false;
+                currentIndex = text.Length;
+            }
             currentString = text.Substring(0, currentIndex);
             currentIndex += textSpeed;
 

@@ -12,6 +12,9 @@ public class Lambda : Personality
 		TrickDefense = level * 3;
 		MyPersonality = PersonalityType.Lambda;
 
+		Weakness = PlayerStats.ActionType.Befriend;
+		Strength = PlayerStats.ActionType.Reason;
+
 		BefriendResponse = StatusEffect.StatusType.Suspicion;
 		DominateResponse = StatusEffect.StatusType.Anger;
 		IntimidateResponse = StatusEffect.StatusType.Fear;

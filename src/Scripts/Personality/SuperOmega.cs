@@ -5,7 +5,7 @@ public class SuperOmega : Personality
 	public SuperOmega (int level) : base (level)
 	{
 		Keywords = new string[] {"Meek", "Indecisive", "Emotional"};
-		DisplayName = "Omega";
+		DisplayName = "Super Omega";
 		BefriendDefense = level * 4;
 		IntimidateDefense = level * 3;
 		ReasonDefense = level * 4;

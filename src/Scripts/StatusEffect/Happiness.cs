@@ -7,6 +7,7 @@ public class Happiness : StatusEffect
         DisplayName = Singleton<LocalizationController>.Instance.GetDictionaryText("happy", LocalizationController.SelectDictionary.Mood);
         Keywords = new string[] {"Happiness"};
         BefriendModifier = 1.5f;
+        BreakModifier = 1f;
         IntimidateModifier = 0.5f;
         ReasonModifier = 1.5f;
         TrickModifier = 1.5f;

@@ -19,10 +19,10 @@ public class SetActionType : MonoBehaviour {
     private List<EncounterAction> actions;
 
     void Awake () {
+        txt = GetComponent<Text>();
         if (ColorUtility.TryParseHtmlString("#FF9F9FFF", out lockColor)) {
             txt.color = lockColor;
         }
-        txt = GetComponent<Text>();
     }
 
     public void UpdateAttributes () {

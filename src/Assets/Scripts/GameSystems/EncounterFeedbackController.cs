@@ -185,6 +185,13 @@ public class EncounterFeedbackController : Singleton<EncounterFeedbackController
 		{
 			StopCoroutine(BannerRoutine);
 		}
+		if(BannerAnimating)
+		{
+			panel.SetActive(false);
+			BannerTextQueue.RemoveAt(0);
+			BannerQueue.RemoveAt(0);
+			BannerAnimating = false;
+		}
 
 		UpdateQueue();
 	}

@@ -98,11 +98,11 @@ public class EncounterTest : Singleton<EncounterTest>
 
         Vector3 rightNormal_Direction = draggedNPC_direction * (Singleton<PlayerController>.Instance.EncounterDistance / 2f); //Is used to make the two characters face each other correctly
 
-        transform.position = direction_ToNPC + rightNormal_Direction * (NPCIsBehind ? -1 : +1);
+        Singleton<PlayerController>.Instance.transform.position = direction_ToNPC + rightNormal_Direction * (NPCIsBehind ? -1 : +1);
         NPCController npcController = testNPC.Agent.NpcController;
         npcController.transform.position = direction_ToNPC - rightNormal_Direction * (NPCIsBehind ? -1 : +1);
-        npcController.transform.LookAt(transform.position);
-        transform.LookAt(npcController.transform.position);
+        npcController.transform.LookAt(Singleton<PlayerController>.Instance.transform.position);
+        Singleton<PlayerController>.Instance.transform.LookAt(npcController.transform.position);
 
         EventController.TriggerEvent(GameEvent.EncounterStart, null);
         gameObject.SetActive(false);

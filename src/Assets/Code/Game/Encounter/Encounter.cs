@@ -81,14 +81,14 @@ public class Encounter
                 if (TheNPC.MyType == NPCType.Key)
                 {
                     actionList = new List<EncounterAction>(Player.Instance.MyPlayerStats.KeyEncounterActions);
-                    if (dialogueStarted) 
+                    if (!dialogueStarted) 
                     {
                         dialogueStarted = true;
                         Singleton<AudioEventHandler>.Instance.DialogueStarted(TheNPC.MyType, ((KeyCharacter)TheNPC).Type);
                     }
                     for (int i = actionList.Count - 1; i >= 0; --i)
                     {
-                        if (Game.Instance.CurrentEncounter.KeyNode.IsChoiceDisabled[i])
+                        if (Game.Instance.CurrentEncounter.KeyNode != null && Game.Instance.CurrentEncounter.KeyNode.IsChoiceDisabled[i])
                         {
                             actionList.Remove(actionList[i]);
                         }
@@ -98,7 +98,7 @@ public class Encounter
                 {
                     actionList = new List<EncounterAction>(Player.Instance.MyPlayerStats.EncounterActions);
                     List<EncounterAction> specialActionList = new List<EncounterAction>(Player.Instance.MyPlayerStats.SpecialEncounterActions);
-                    if (encounterStarted)
+                    if (!encounterStarted)
                     {
                         encounterStarted = true;
                         Singleton<AudioEventHandler>.Instance.EncounterStarted(NPCType.Key, KeyCharacterType.None);
@@ -109,10 +109,10 @@ public class Encounter
             {
                 actionList = new List<EncounterAction>(Player.Instance.MyPlayerStats.EncounterActions);
                 List<EncounterAction> specialActionList = new List<EncounterAction>(Player.Instance.MyPlayerStats.SpecialEncounterActions);
-                if (encounterStarted) 
+                if (!encounterStarted) 
                 {
                     encounterStarted = true;
-                    Singleton<AudioEventHandler>.Instance.EncounterStarted(TheNPC.MyType, KeyCharacterType.None);
+                    Singleton<AudioEventHandler>.Instance.EncounterStarted(TheNPC.MyType, ((KeyCharacter)TheNPC).Type);
                 }
             }
         
@@ -121,7 +121,7 @@ public class Encounter
         {
             actionList = new List<EncounterAction>(Player.Instance.MyPlayerStats.EncounterActions);
             List<EncounterAction> specialActionList = new List<EncounterAction>(Player.Instance.MyPlayerStats.SpecialEncounterActions);
-            if(encounterStarted) 
+            if(!encounterStarted) 
             {
                 encounterStarted = true;
                 Singleton<AudioEventHandler>.Instance.EncounterStarted(TheNPC.MyType, KeyCharacterType.None);
@@ -337,7 +337,6 @@ public class Encounter
 
 
                 CheckForStatusEffectChange(action);
-                Singleton<AudioManager>.Instance.TriggerEvent(SoundBank.Event.Hit);
 
 
                 if (prevStatus != TheNPC.Stats.CurrentStatusEffect.MyStatus)
@@ -1208,7 +1207,7 @@ public class Encounter
     private void setDialog(EncounterAction ea)
     {
 
-        if (!KeyNode.IsEndNode)
+        if (KeyNode != null && !KeyNode.IsEndNode)
         {
             switch (ea.ActionType)
             {

@@ -13,7 +13,7 @@ public class SetMusicState : MonoBehaviour
         {
             Singleton<AudioManager>.Instance.SetState(MusicState);
         }
-        if (DestroyAfterTriggering)
+        if (SetOnStart && DestroyAfterTriggering)
         {
             Destroy(gameObject);
         }
