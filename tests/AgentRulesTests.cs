@@ -38,8 +38,15 @@ namespace Loke.Tests
 			return called;
 		}
 
+		// A command that cannot start.
+		class Fails : Command
+		{
+			public override bool Initialize(Agent agent) => false;
+			public override ReturnCode Execute(float deltaTime) => ReturnCode.Finished;
+		}
+
 		// The brain queues its branch's routine, runs the commands one at a time in order, and when the queue is empty
-		// goes on to the next branch, back to the first after the last.
+		// goes on to the next branch, back to the first after the last; a command that fails to start is dropped.
 		[Fact]
 		public void TheBrainRunsItsQueueAndCyclesItsBranches()
 		{
@@ -47,6 +54,9 @@ namespace Loke.Tests
 			var called = Run(7, Calls(GameEvent.OpenDoor, GameEvent.Search), Calls(GameEvent.LiftUnlocked));
 			Assert.Equal(new[] { GameEvent.OpenDoor, GameEvent.Search, GameEvent.LiftUnlocked, GameEvent.OpenDoor, GameEvent.Search,
 				GameEvent.LiftUnlocked, GameEvent.OpenDoor }, called);
+			var failsLast = Calls(GameEvent.LevelWin);
+			failsLast.Commands.Add(ScriptableObject.CreateInstance<Fails>());
+			Assert.Equal(new[] { GameEvent.LevelWin, GameEvent.Search, GameEvent.LevelWin }, Run(4, failsLast, Calls(GameEvent.Search)));
 		}
 
 		// A sequence routine gives its routines in turn, starting again after the last.
@@ -150,6 +160,20 @@ namespace Loke.Tests
 			Assert.Contains(npc, player.CurrentArea.CurrentNPCs);
 			Assert.True(Mathf.Abs(npc.DistanceAlongSpline - player.DistanceAlongSpline) < npc.InteractionRange);
 			Assert.False(npc.IsWalking);
+
+			// and a plain GoToSpline takes it back across the bridge to the room's spline
+			var back = ScriptableObject.CreateInstance<GoToSpline>();
+			Assert.True(back.Initialize(npc.Agent));
+			back.SetTarget(npc.MyRoom.Spline, 1f);
+			code = ReturnCode.InProgress;
+			for (int frame = 0; frame < 60 * 60 && code == ReturnCode.InProgress; frame++)
+				code = back.Execute(dt);
+			Assert.Equal(ReturnCode.Finished, code);
+			Assert.Same(npc.MyRoom.Spline, npc.Spline);
+			Assert.True(Mathf.Abs(npc.DistanceAlongSpline - 1f) < npc.InteractionRange);
+			var elsewhere = new Area(); // an area built bare takes NPCs in too
+			npc.ChangeArea(elsewhere);
+			Assert.Contains(npc, elsewhere.CurrentNPCs);
 		}
 
 		// Losing an encounter, fleeing one and opening a door raise suspicion by 20, 10 and 5 (or by the override values

@@ -1,5 +1,6 @@
 // Rule tests for clues: the clue book keeps one clue per type per NPC and key clues per key character; a hotspot
-// makes the clue its type says for its owner, or none (and is then not interactable).
+// makes the clue its type says for its owner, or none (and is then not interactable); an eavesdrop spot keeps its hotspot
+// at its place.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -72,6 +73,24 @@ namespace Loke.Tests
 			Assert.Same(type == Clue.ClueTypes.Key ? null : npc, hotspot.ContainedClue.ClueOwner);
 			if (type == Clue.ClueTypes.Key)
 				Assert.Equal(LevelController.Instance.CurrentKeyCharacter, ((GateKey)hotspot.ContainedClue).GateKeyOwner);
+		}
+
+		// An eavesdrop spot makes a hotspot of its own, which it keeps at its place and range.
+		[Fact]
+		public void EavesdropSpotKeepsItsHotspotInPlace()
+		{
+			World.Empty();
+			var spot = new GameObject("Eavesdrop");
+			new GameObject("From").transform.SetParent(spot.transform);
+			new GameObject("To").transform.SetParent(spot.transform);
+			var eavesdrop = spot.AddComponent<EavesdropController>();
+			eavesdrop.Initialize();
+			Assert.Equal(InteractableType.Eavesdrop, eavesdrop.Hotspot.Type);
+			spot.transform.position = new Vector3(2f, 0f, 1f);
+			eavesdrop.InteractionRange = 2f;
+			Host.Step();
+			Assert.Same(eavesdrop, eavesdrop.Hotspot.controller);
+			Assert.Equal((new Vector3(2f, 0f, 1f), 2f), (eavesdrop.Hotspot.Position, eavesdrop.Hotspot.InteractionRange));
 		}
 	}
 }

@@ -106,7 +106,7 @@ namespace Loke.Tests
 			Assert.Same(expected < 0 ? null : bridges[expected], spline.GetBridgeAtDistance(distance));
 		}
 
-		// Outside ↔ Room 1, Outside ↔ Room 2, Room 2 → Room 3 (one way); Room 4 is not connected.
+		// Outside ↔ Room 1, Outside ↔ Room 2, Room 2 → Room 3 (one way), Room 3 ↔ Room 5; Room 4 is not connected.
 		[Theory]
 		[InlineData(0, 1, 0)]
 		[InlineData(0, 2, 1)]
@@ -119,7 +119,7 @@ namespace Loke.Tests
 		public void PathfinderGivesTheFirstBridgeOnThePathBetweenTwoRooms(int from, int to, int expected)
 		{
 			World.Empty();
-			var splines = new BezierSpline[5];
+			var splines = new BezierSpline[6];
 			for (int i = 0; i < splines.Length; i++)
 			{
 				splines[i] = Straight(1);
@@ -132,6 +132,8 @@ namespace Loke.Tests
 			Bridge(2, 0);
 			Bridge(2, 3);
 			Bridge(4, 0);
+			Bridge(3, 5);
+			Bridge(5, 3);
 			var pathfinder = new GameObject("Pathfinder").AddComponent<Pathfinder>();
 			pathfinder.DebugRun = false;
 			pathfinder.CalculatePathsInNetwork(splines[0]);
@@ -175,6 +177,30 @@ namespace Loke.Tests
 					Assert.True(hotspot.IsInteractable);
 				}
 			}
+		}
+
+		// The clue types a room with one hotspot of these types leaves for other hotspots.
+		static List<Clue.ClueTypes> TypesLeft(params Clue.ClueTypes[] own)
+		{
+			var area = new GameObject("Room").AddComponent<AreaController>();
+			area.Spline = Straight(1);
+			area.HotspotControllers = new[] { new GameObject("Hotspot").AddComponent<HotspotController>().Set("possibleClueSpawns", own) };
+			area.Initialize();
+			return (List<Clue.ClueTypes>)area.Get("types");
+		}
+
+		// A room's repeated clue types stand for types none of its hotspots offers, each as likely (while there are any).
+		[Fact]
+		public void RoomTakesTypesNoHotspotOffersForRepeatedOnes()
+		{
+			World.Empty();
+			var left = new HashSet<Clue.ClueTypes>();
+			for (int i = 0; i < 40; i++)
+				left.UnionWith(TypesLeft(Clue.ClueTypes.Name, Clue.ClueTypes.Key, Clue.ClueTypes.Lift, Clue.ClueTypes.Pictorial, Clue.ClueTypes.Name));
+			Assert.Contains(Clue.ClueTypes.Weakness, left);
+			Assert.DoesNotContain(Clue.ClueTypes.None, left);
+			Assert.Equal(6, TypesLeft(Clue.ClueTypes.Name, Clue.ClueTypes.Name, Clue.ClueTypes.Key, Clue.ClueTypes.Lift, Clue.ClueTypes.Pictorial,
+				Clue.ClueTypes.Strength, Clue.ClueTypes.Weakness).Count); // all offered: the repeat stays
 		}
 
 		[Fact]

@@ -30,6 +30,8 @@ public class Area
     }
 
     public Area () {
+        CurrentNPCs = new HashSet<NPC>();
+        CurrentCars = new HashSet<Car>();
         Hotspots = new Hotspot[1];
         Hotspots[0] = new Hotspot(string.Empty, 0, 
             new Vector3(0, 0, 0), InteractableType.Hotspot, 

@@ -15,6 +15,7 @@ public class Pathfinder : Singleton<Pathfinder>
         public int fromSplineIndex;
         public int toSplineIndex;
         public int startingBridgeIndex;
+        public List<BezierSpline> visited = new List<BezierSpline>();
 
 
         public SearchParam(BezierSpline spline, int fromSplineIndex, int toSplineIndex, int startingBridgeIndex)
@@ -171,7 +172,7 @@ public class Pathfinder : Singleton<Pathfinder>
                 continue;
             }
 
-            var visited = new List<BezierSpline>();
+            var visited = bridgeInfo.visited;
             traverseBridge(
                 bridgeInfo,
                 ref bridgeInfoQueue,
@@ -250,7 +251,7 @@ public class Pathfinder : Singleton<Pathfinder>
                     fromSplineIndex,
                     toSplineIndex,
                     startingBridgeIndex
-                ));
+                ) { visited = visited });
             }
         }
     }

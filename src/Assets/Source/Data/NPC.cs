@@ -80,6 +80,7 @@ public class NPC:IGameStateObject
         HasBeenInteractedWith        = false;
         NPC_Level                    = npcLevel;
         DisableNPCAfterEncounterLoss = disableNPCAfterEncounterLoss;
+        EinherjerSpawnOnEncounterLoss = einherjerSpawnOnEncounterLoss;
         NeededClues                  = new List<Clue>();
         AvailableClues               = new List<Clue>();
         

@@ -64,7 +64,7 @@ public class AreaController : MonoBehaviour {
                 }
             }
 
-			Area = new Area(AreaName ?? name, HotspotControllers, Spline, Type);
+			Area = new Area(string.IsNullOrEmpty(AreaName) ? name : AreaName, HotspotControllers, Spline, Type);
 			SpawnNPC();
             isInited = true;
         }
@@ -141,9 +141,9 @@ public class AreaController : MonoBehaviour {
                 typesNotPresent.Add((Clue.ClueTypes)i);
             }
         }
-        for (int i = 0; i < types.Count - 1; i++) {
-            if (types[i] == Clue.ClueTypes.None) {
-                int randomIndex = Random.Range(0, typesNotPresent.Count - 1);
+        for (int i = 0; i < types.Count; i++) {
+            if (types[i] == Clue.ClueTypes.None && typesNotPresent.Count > 0) {
+                int randomIndex = Random.Range(0, typesNotPresent.Count);
                 types[i] = typesNotPresent[randomIndex];
                 Debug.Log(types[i]);
                 typesNotPresent.RemoveAt(randomIndex);
@@ -153,7 +153,7 @@ public class AreaController : MonoBehaviour {
     private void InitializeHotspotControllers() {
         foreach (HotspotController hotspot in HotspotControllers) {
             if (types.Count > 0 && hotspot.transform.gameObject.activeSelf) {
-                int randomIndex = Random.Range(0, types.Count - 1);
+                int randomIndex = Random.Range(0, types.Count);
                 hotspot.Initialize(types[randomIndex]);
                 types.RemoveAt(randomIndex);
             } else if (types.Count <= 0) {

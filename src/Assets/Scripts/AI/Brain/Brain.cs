@@ -51,7 +51,6 @@ namespace AI
                 {
                     Debug.LogErrorFormat("[AI Brain] Command({0}) Failed initialization", command);
                     Queue.Dequeue();
-                    return;
                 }
             }
 

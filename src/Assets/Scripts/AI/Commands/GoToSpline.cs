@@ -18,6 +18,8 @@ namespace AI
         private BezierSpline tmpSpline;
 
         public override bool Initialize(Agent agent) {
+            this.agent = agent;
+            this.NPC = agent.Npc;
             Reset();
             return true;
         }

@@ -7,7 +7,7 @@ public class EavesdropController : HotspotController {
 	[Header ("Eavesdrop GameObject")]
 	public GameObject From;
 
-	public Hotspot Hotspot { get; private set; }
+	public Hotspot Hotspot { get { return base.Hotspot; } private set { base.Hotspot = value; } }
 
 	void Start () {
 		From = transform.GetChild (0).gameObject;
@@ -31,6 +31,7 @@ public class EavesdropController : HotspotController {
 
 		Hotspot = new Hotspot (HotspotName, InteractionRange, transform.position, 
 			InteractableType.Eavesdrop, clueType, hasClue, canAlwaysBeInteractedWith);
+		Hotspot.SetController (this);
 
 	}
 
