@@ -43,7 +43,7 @@ public class Hotspot : IInteractable
         switch (type)
         {
             case InteractableType.Hotspot:
-                interactHotspot(interaction);
+                interaction = interactHotspot(interaction);
             break;
 
             case InteractableType.Eavesdrop:
@@ -54,7 +54,7 @@ public class Hotspot : IInteractable
             break;
         }
 
-        return false;
+        return interaction;
     }
 
     private bool interactHotspot(bool result)
@@ -86,7 +86,7 @@ public class Hotspot : IInteractable
         switch (type)
         {
             case InteractableType.Hotspot:
-                interactHotspot(interaction);
+                interaction = interactHotspot(interaction);
                 break;
             case InteractableType.Eavesdrop:
             {
@@ -97,6 +97,7 @@ public class Hotspot : IInteractable
                         ContainedClue.OnClueHasBeenFound();
                         interaction = true;
                         interactionResult = "You found a clue by eavesdropping the " + Name +"!";
+                        IsInteractable = false;
                     }
                     else
                     {
@@ -107,7 +108,7 @@ public class Hotspot : IInteractable
             break;
         }
 
-        return false;
+        return interaction;
     }
 
     public string GetTitle()

@@ -454,6 +454,7 @@ public class NPCController : MonoBehaviour
         NpcImage.ReadPixels(new Rect(0, 0, tmp.width, tmp.height), 0, 0);
         NpcImage.Apply();
         RenderTexture.active = null;
+        Destroy(tmp, 0.01f);
         Destroy(pC.gameObject, 0.01f);
     }
 

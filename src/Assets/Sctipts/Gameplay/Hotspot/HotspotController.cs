@@ -49,7 +49,7 @@ public class HotspotController : MonoBehaviour {
     }
 
 	protected Clue.ClueTypes GetRandomClueType () {
-		int randomClue = Random.Range (0, 1); //So far only 0 and 1. Key and Gold. Object can't be initialized at the moment.
+		int randomClue = Random.Range (0, 2); //So far only 0 and 1. Key and Gold. Object can't be initialized at the moment.
 
 		return (Clue.ClueTypes)randomClue;
 	}

@@ -462,7 +462,7 @@ public class BezierSpline : MonoBehaviour
         if (loop)
         {
             points[points.Length - 1] = points[0];
-            modes[modes.Length - 1] = BezierControlPointMode.Aligned;
+            modes[modes.Length - 1] = modes[0];
             EnforceMode(0);
         }
     }
