@@ -153,11 +153,11 @@ public class LevelController : Singleton<LevelController> {
         if (startArea == null)
             startArea = CurrentLevel.Areas [0];
 
-        NPCController playerController = null;
-        GameObject tmpPlayer = Instantiate (currentSettings.NPC_Prefab);
-        tmpPlayer.name = "NPC_" +  currentSettings.NPC_Type + "_" + startArea.AreaName + "spawned_agent_level_" + currentSettings.NPC_Level;
-        playerController = tmpPlayer.GetComponent<NPCController>();
-		playerController.GenerateNpc (tmpPlayer, currentSettings.NPC_Type, currentSettings.NPC_Personality,
+        NPCController agentController = null;
+        GameObject agentObject = Instantiate (currentSettings.NPC_Prefab);
+        agentObject.name = "NPC_" +  currentSettings.NPC_Type + "_" + startArea.AreaName + "spawned_agent_level_" + currentSettings.NPC_Level;
+        agentController = agentObject.GetComponent<NPCController>();
+		agentController.GenerateNpc (agentObject, currentSettings.NPC_Type, currentSettings.NPC_Personality,
 			currentSettings.NPC_Level, startArea, null, startArea.Spline, currentSettings.KeyCharacter, 
 			currentSettings.SuccesfulOutcomes.ToList(), experienceGain, currentSettings.Escapable_Encounters, 
 			currentSettings.DisableNPCAfterEncounterLoss, currentSettings.HasStartDialogue, currentSettings.HasEndDialogue,
@@ -170,41 +170,41 @@ public class LevelController : Singleton<LevelController> {
 
 		//To make the agent wait before moving
 	    const float AgentSpawnMoveDelay = 3.0f;
-		playerController.Npc.Agent.delay = AgentSpawnMoveDelay;
+		agentController.Npc.Agent.delay = AgentSpawnMoveDelay;
 
-		playerController.Npc.MovementSpeed = 4f;
+		agentController.Npc.MovementSpeed = 4f;
 
 		const float distanceToPlayerSpline = -4f;
 
-		playerController.Npc.InitAI (npcBrain, playerController);
-		playerController.Npc.SetController(playerController);
-		playerController.SetupHighlight ();
+		agentController.Npc.InitAI (npcBrain, agentController);
+		agentController.Npc.SetController(agentController);
+		agentController.SetupHighlight ();
 		
         if (npcBrain == null || currentSettings.KeyCharacter == KeyCharacterType.Einhjerjer) {
             // Einherjar
-            playerController.Npc.SetStaticSplinePercentage (currentSettings.startSplinePercentage);
+            agentController.Npc.SetStaticSplinePercentage (currentSettings.startSplinePercentage);
 
         } else {
             // no brain / a brain - set it on the player
             BezierSpline startSpline = Player.Instance.CurrentSpline;
-            playerController.Npc.Spline = startSpline;
+            agentController.Npc.Spline = startSpline;
 
-            playerController.Npc.DistanceAlongSpline = Player.Instance.DistanceAlongSpline + ((Player.Instance.IsPlayerFlipped) ? -1 : 1) * distanceToPlayerSpline;
-            playerController.Npc.DistanceAlongSpline = Mathf.Clamp (playerController.Npc.DistanceAlongSpline, 0, startSpline.GetTotalDistance ());
+            agentController.Npc.DistanceAlongSpline = Player.Instance.DistanceAlongSpline + ((Player.Instance.IsPlayerFlipped) ? -1 : 1) * distanceToPlayerSpline;
+            agentController.Npc.DistanceAlongSpline = Mathf.Clamp (agentController.Npc.DistanceAlongSpline, 0, startSpline.GetTotalDistance ());
 
-            playerController.Npc.Position = startSpline.GetPointAtDistance (playerController.Npc.DistanceAlongSpline, false);
-            playerController.Npc.SplineDirection = startSpline.GetDirectionAtDistance (playerController.Npc.DistanceAlongSpline) * ((Player.Instance.IsPlayerFlipped) ? -1 : 1);
+            agentController.Npc.Position = startSpline.GetPointAtDistance (agentController.Npc.DistanceAlongSpline, false);
+            agentController.Npc.SplineDirection = startSpline.GetDirectionAtDistance (agentController.Npc.DistanceAlongSpline) * ((Player.Instance.IsPlayerFlipped) ? -1 : 1);
         }
 
-	    playerController.EncounterIntroText = currentSettings.EncounterIntroText;
-	    playerController.EncounterOutroLossText = currentSettings.EncounterOutroLossText;
-	    playerController.EncounterOutroWinText = currentSettings.EncounterOutroWinText;
+	    agentController.EncounterIntroText = currentSettings.EncounterIntroText;
+	    agentController.EncounterOutroLossText = currentSettings.EncounterOutroLossText;
+	    agentController.EncounterOutroWinText = currentSettings.EncounterOutroWinText;
 
-		playerController.Npc.Stats.SetDefaultMood(currentSettings.DefaultMood);
-		playerController.Npc.SetConstantImpatienceGain(currentSettings.ConstantImpatienceGain);
+		agentController.Npc.Stats.SetDefaultMood(currentSettings.DefaultMood);
+		agentController.Npc.SetConstantImpatienceGain(currentSettings.ConstantImpatienceGain);
 
-		CurrentLevel.NPCs.Add(playerController.Npc);
-		NPCControllers.Add (playerController.Npc.GetID (), playerController);
+		CurrentLevel.NPCs.Add(agentController.Npc);
+		NPCControllers.Add (agentController.Npc.GetID (), agentController);
 		
         EventController.TriggerEvent (GameEvent.AgentArrived, null);
 

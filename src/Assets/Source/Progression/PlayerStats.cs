@@ -78,8 +78,7 @@ public class PlayerStats
     {
         ExperiencePoints = experience;
         
-        int levellocal = experience / 100;
-        Level = levellocal + 1;
+        Level = experience / 100 + 1;
 
         EncounterActions = new List<EncounterAction>();
         foreach (var abilityOption in unlocked)

@@ -686,21 +686,21 @@ public class Encounter
         }
     }
 
-    private int EffectChangeStats(int statsCurrentFear)
+    private int EffectChangeStats(int statValue)
     {
 
         int rtnVar;
-        if (statsCurrentFear > 50 && statsCurrentFear < 100)
+        if (statValue > 50 && statValue < 100)
         {
             rtnVar = 50;
         }
-        else if (statsCurrentFear >= 100)
+        else if (statValue >= 100)
         {
             rtnVar = 75;
         }
         else
         {
-            rtnVar = statsCurrentFear;
+            rtnVar = statValue;
         }
 
         return rtnVar;

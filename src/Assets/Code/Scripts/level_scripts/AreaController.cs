@@ -136,7 +136,7 @@ public class AreaController : MonoBehaviour {
 
         }
         List<Clue.ClueTypes> typesNotPresent = new List<Clue.ClueTypes>();
-        for (int i = 0; i < 7; i++) {
+        for (int i = 0; i < (int)Clue.ClueTypes.ClueTypesCount; i++) {
             if (!types.Contains((Clue.ClueTypes)i)) {
                 typesNotPresent.Add((Clue.ClueTypes)i);
             }
