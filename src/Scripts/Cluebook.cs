@@ -41,8 +41,7 @@ public class Cluebook
     
     foreach (GateKey item in DiscoveredKeyClues)
     {
-      KeyCharacterType gkType = item.GateKeyOwner;
-      if (gkType.Equals(type))
+      if (item.GateKeyOwner.Equals(type))
       {
         keys.Add(item);
       }

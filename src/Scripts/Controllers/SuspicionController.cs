@@ -36,7 +36,7 @@ public class SuspicionController : Singleton<SuspicionController>
     void OpenDoorSuspicion(GameEventArgs args)
     {
         if (!ToggleToEnable)
-            suspicionData.SuspicionPenalty(5.0f);
+            suspicionData.SuspicionPenalty(Suspicion.EnteringRoom);
         else if (ToggleToEnable)
             suspicionData.SuspicionPenalty(OpenDoorValue);
         
@@ -45,14 +45,14 @@ public class SuspicionController : Singleton<SuspicionController>
 
     void SearchSuspicion(GameEventArgs args)
     {
-        suspicionData.SuspicionPenalty(5.0f);
+        suspicionData.SuspicionPenalty(Suspicion.FastSearch);
         EnableRavens();
     }
 
     void FleeSuspicion(GameEventArgs args)
     {
         if (!ToggleToEnable)
-            suspicionData.SuspicionPenalty(10.0f);
+            suspicionData.SuspicionPenalty(Suspicion.FleeingEncounter);
         else if (ToggleToEnable)
             suspicionData.SuspicionPenalty(FleeingEncounterValue);
         EnableRavens();
@@ -61,7 +61,7 @@ public class SuspicionController : Singleton<SuspicionController>
     void EncounterLossSuspicion(GameEventArgs args)
     {
         if (!ToggleToEnable)
-            suspicionData.SuspicionPenalty(20.0f);
+            suspicionData.SuspicionPenalty(Suspicion.LoosingEncounter);
         else if (ToggleToEnable)
             suspicionData.SuspicionPenalty(LoseEncounterValue);
         

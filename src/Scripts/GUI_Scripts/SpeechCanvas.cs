@@ -281,8 +281,6 @@ public class SpeechCanvas : Singleton<SpeechCanvas>
             EncounterPanelController EPC = Singleton<EncounterPanelController>.Instance;
             EPC.playerTalking = true;
 
-            string sentence = text;
-
             if (!text.Equals("...")) {
                 Singleton<AudioEventHandler>.Instance.LokeTalking();
             }
@@ -301,7 +299,7 @@ public class SpeechCanvas : Singleton<SpeechCanvas>
                 CharactersImage.transform.localScale    = new Vector3(1,1,1);
             }
 
-            yield return TextAppearOverTime(sentence);
+            yield return TextAppearOverTime(text);
 
             EPC.playerTalking = false;
         }
@@ -323,8 +321,6 @@ public class SpeechCanvas : Singleton<SpeechCanvas>
             EncounterPanelController EPC = Singleton<EncounterPanelController>.Instance;
             EPC.npcTalking = true;
 
-            string sentence = text;
-
             if(!text.Equals("...") && !text.Equals("…")) {
                 KeyCharacterType encounteredKeyNPCType = Game.Instance.CurrentEncounter.TheNPC is KeyCharacter keyNPC ? keyNPC.Type : KeyCharacterType.None;
                 Singleton<AudioEventHandler>.Instance.NPCTalking(encounteredKeyNPCType);
@@ -341,7 +337,7 @@ public class SpeechCanvas : Singleton<SpeechCanvas>
                 CharactersImage.transform.localScale    = new Vector3(1,1,1);
             }
 
-            yield return TextAppearOverTime(sentence);
+            yield return TextAppearOverTime(text);
 
             EPC.npcTalking = false;
         }
