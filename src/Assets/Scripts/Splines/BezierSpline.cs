@@ -366,7 +366,7 @@ public class BezierSpline : MonoBehaviour
 
     public float GetProgressAtIndex(int index)
     {
-        return ((float) index)/((float) CurveCount);
+        return (float) index / CurveCount;
     }
 
     public SplineBridge GetBridgeAtDistance(float distance)

@@ -34,7 +34,7 @@ public class LocalizeText : MonoBehaviour
 	{
 		localizationText = LocalizationController.Instance.GetDictionaryText(LocalizationKey, LocalizationDictionary);
 
-		if (localizationText == "UNKNOWN KEY" || localizationText == string.Empty)
+		if (localizationText == LocalizationController.UnknownKeyText || localizationText == string.Empty)
 		{
 			if (DirtyLocalizationObject != null)
 			{

@@ -122,8 +122,7 @@ class ProceduralNPC : NPC, IInteractable
     {
         UnityEngine.Random.InitState(DateTime.Now.Millisecond);
 
-        var result = genderIndex < 2 ? Names[UnityEngine.Random.Range(0, 16)] : Names[UnityEngine.Random.Range(16, Names.Length)];
-        return result;
+        return genderIndex < 2 ? Names[UnityEngine.Random.Range(0, 16)] : Names[UnityEngine.Random.Range(16, Names.Length)];
     }
 
     private void GeneratePosition(BezierSpline spline)
