@@ -1,4 +1,4 @@
-// Job J10 (issue 17): losing to an NPC that calls the Einherjar spawns an agent that follows Loke across a bridge and forces
+// Job J10: losing to an NPC that calls the Einherjar spawns an agent that follows Loke across a bridge and forces
 // an encounter; beating it removes it, losing to it ends the game; losses, escapes and opened doors raise suspicion, and
 // the share of ravens shown follows the raven curve.
 using System.Linq;
@@ -58,7 +58,7 @@ namespace Loke.Tests
 			Assert.Equal(NPCType.Undercover, agent.MyType);
 			Assert.Equal(Player.Instance.CurrentArea, agent.CurrentArea);
 			var player = Player.Instance; // the agent appears 4 behind Loke (who faces the way out) and waits there
-			Assert.Equal(Mathf.Clamp(player.DistanceAlongSpline + (player.IsPlayerFlipped ? 4f : -4f), 0f, 9f), agent.DistanceAlongSpline, 2);
+			Assert.Equal(Mathf.Clamp(player.DistanceAlongSpline + (player.IsPlayerFlipped ? 4f : -4f), 0f, GameLevelScene.RoomLength), agent.DistanceAlongSpline, 2);
 			Assert.NotNull(agent.Agent.NpcController.GetComponentInChildren<AgentEffect>());
 			Assert.Contains(AkSoundEngine.PostedEvents, e => e.eventId == World.SoundId(SoundBank.Event.Einherjer_appear));
 

@@ -1,4 +1,4 @@
-// Rule tests of the NPC and agent AI and of suspicion (issue 17): the brain's queue and branches, the routine choices,
+// Rule tests of the NPC and agent AI and of suspicion: the brain's queue and branches, the routine choices,
 // waiting, walking along splines and across bridges, suspicion amounts and the ravens shown.
 using System.Collections.Generic;
 using System.Linq;

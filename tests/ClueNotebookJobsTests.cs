@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Wwise = AkSoundEngine;
 using Xunit;
 using Example;
 using G = Example.Game;
@@ -35,10 +34,10 @@ namespace Loke.Tests
 			EventController.Subscribe(GameEvent.UpdateKeyCharacterNotebook, a => keys.Add(((NotebookUpdated_Args)a).type));
 			var room = LevelController.Instance.CurrentLevel.Areas[1];
 			var clues = room.Hotspots.Select(h => h.ContainedClue).ToArray(); // name, picture, strength, weakness
-			int posted = Wwise.PostedEvents.Count;
+			int posted = AkSoundEngine.PostedEvents.Count;
 			Assert.True(G.Click("Interact")); // the desk: a name clue
 			Assert.Equal(new[] { "\"" + clues[0].GetClueDescription() + "\"" }, results);
-			var sounds = Wwise.PostedEvents.Skip(posted).Select(e => e.eventId).ToList();
+			var sounds = AkSoundEngine.PostedEvents.Skip(posted).Select(e => e.eventId).ToList();
 			Assert.Contains(World.SoundId(SoundBank.Event.SearchSucces), sounds);
 			Assert.Contains(World.SoundId(SoundBank.Event.TakeNote), sounds);
 			G.Wait(0.1f);

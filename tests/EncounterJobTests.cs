@@ -1,4 +1,4 @@
-// Job J8 (issue 15, with issue 9's action elements): an encounter with a procedural NPC, played from the start to an
+// Job J8: an encounter with a procedural NPC, played from the start to an
 // escape, a win and a loss.
 using System.Linq;
 using Xunit;

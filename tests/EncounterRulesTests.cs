@@ -1,4 +1,4 @@
-// Rule tests of an encounter with an NPC (issue 15): hit, trust and impatience per action type and mood, mood changes,
+// Rule tests of an encounter with an NPC: hit, trust and impatience per action type and mood, mood changes,
 // win, loss, the undercover agent's loss, experience and the ability unlock order.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Job J17 (issue 22): on the last level the end trigger stops Loke, shows the letterbox and the end title, and fades to the
+// Job J17: on the last level the end trigger stops Loke, shows the letterbox and the end title, and fades to the
 // main menu, which rolls the end credits and returns to its main page; the level's music, Caught and fire sounds.
 using System.Linq;
 using Example;

@@ -1,4 +1,4 @@
-// Job J9 (issue 16): the level's key character (Fenrir) talked to from the start: its start dialogue walks the tree to an end
+// Job J9: the level's key character (Fenrir) talked to from the start: its start dialogue walks the tree to an end
 // node, reached without trust, which is a loss; the battle part won leads to its end dialogue, and the key character win
 // puts its picture in the notebook.
 using System.Linq;

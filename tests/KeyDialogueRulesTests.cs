@@ -1,4 +1,4 @@
-// Rule tests of a key character's dialogue tree (issue 16): the line said for a choice, the choices offered, the end node.
+// Rule tests of a key character's dialogue tree: the line said for a choice, the choices offered, the end node.
 using System.Linq;
 using Xunit;
 using Outcome = EncounterOutcome.OutcomeType;

@@ -1,5 +1,5 @@
 // Jobs J12 (level end: the lift, the level-up screen, the in-between scene, the next level) and J13 (game over: the panel
-// fades in; continue restarts from the save, main menu starts afresh), issues 19, 29 and 30, played from the start.
+// fades in; continue restarts from the save, main menu starts afresh), played from the start.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
