@@ -47,8 +47,7 @@ namespace Example
 		// Sets a serialized field (private ones too, declared on any base class), as the inspector would.
 		public static T Set<T>(this T target, string field, object value)
 		{
-			var info = Field(target, field);
-			info.SetValue(target, value);
+			Field(target, field).SetValue(target, value);
 			return target;
 		}
 
@@ -129,7 +128,7 @@ namespace Example
 			return button;
 		}
 
-		public static void Call(UIEvent e, Object target, string method, object argument = null)
+		public static void Call(UnityEvent e, Object target, string method, object argument = null)
 		{
 			switch (argument)
 			{

@@ -100,16 +100,14 @@ namespace Example
 				return motel.gameObject;
 			}
 			Trigger<EndGameTrigger>(motel.transform, "End of the road", 34.5f).FadeOutColor = Color.black;
-			var rtpc = Add<EndLevelRTPC>("Last level music", motel.transform);
-			rtpc.endDistance = 30f;
+			Add<EndLevelRTPC>("Last level music", motel.transform).endDistance = 30f;
 			var fire = Add<SendAudioTrigger>("Fire", motel.transform);
 			fire.soundEvent = SoundBank.Event.SoftWind;
 			fire.FadeOutAtDist = 28f;
 			var onStart = Add<SetMusicState>("Music state on start", motel.transform);
 			onStart.MusicState = SoundBank.Music.LastLevel;
 			onStart.SetOnStart = true;
-			var onTrigger = Trigger<SetMusicState>(motel.transform, "Music state trigger", 31f);
-			onTrigger.MusicState = SoundBank.Music.LastLevel;
+			Trigger<SetMusicState>(motel.transform, "Music state trigger", 31f).MusicState = SoundBank.Music.LastLevel;
 			return motel.gameObject;
 		}
 

@@ -37,7 +37,7 @@ namespace UnityEngine.UI
 	public class Button : Selectable
 	{
 		[Serializable]
-		public class ButtonClickedEvent : UIEvent { }
+		public class ButtonClickedEvent : UnityEvent { }
 
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 
@@ -56,7 +56,7 @@ namespace UnityEngine.UI
 	public class Slider : Selectable
 	{
 		[Serializable]
-		public class SliderEvent : UIEvent { }
+		public class SliderEvent : UnityEvent { }
 
 		public float minValue = 0f;
 		public float maxValue = 1f;

@@ -19,7 +19,7 @@ namespace UnityEngine.UI
 	}
 
 	[Serializable]
-	public class UIEvent
+	public class UnityEvent
 	{
 		public List<PersistentCall> calls = new List<PersistentCall>();
 
